@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using Cinch;
+
+namespace Infusion.SyneLin
+{
+    public partial class AddEditFixedAssetView : InfUserControl
+    {
+        /// <summary>
+        /// The code-behind only loads the XAML.
+        /// </summary>
+        public AddEditFixedAssetView()
+        {
+            InitializeComponent();
+        }
+    }
+}

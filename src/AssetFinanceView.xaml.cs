@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using Cinch;
+
+namespace Infusion.SyneLin
+{
+    public partial class AssetFinanceView : InfUserControl
+    {
+        /// <summary>
+        /// The code-behind only loads the XAML.
+        /// </summary>
+        public AssetFinanceView()
+        {
+            InitializeComponent();
+        }
+    }
+}

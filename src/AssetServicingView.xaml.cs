@@ -1,0 +1,24 @@
+namespace Infusion.SyneLin
+{
+    using Infusion.WpfCustomControls.Controls;
+
+    /// <summary>
+    /// Interaction logic for AssetServicingView.xaml
+    /// </summary>
+    public partial class AssetServicingView : InfUserControl
+    {
+        /// <summary>
+        /// Initializes a new instance of the AssetServicingView class.
+        /// </summary>
+        public AssetServicingView()
+        {
+            // Only the layout defined in XAML is built; this view has no behaviour here.
+            this.InitializeComponent();
+           
+        }
+
+
+      
+
+    }
+}

@@ -1,0 +1,24 @@
+using Infusion.WpfCustomControls;
+using System.Windows;
+using Cinch;
+using System.Windows.Controls;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.GridView;
+using Telerik.Windows.Controls.Input;
+
+namespace Infusion.SyneLin
+{
+    /// <summary>
+    /// Interaction logic for CbSelectCashDrawerView.xaml
+    /// </summary>
+    public partial class CbSelectCashDrawerView : InfUserControl
+    {
+        /// <summary>
+        /// Only loads the XAML layout; this class adds no event handlers or state of its own.
+        /// </summary>
+        public CbSelectCashDrawerView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Infusion.SyneLin
+{
+    public partial class EnterCloseOffDetailsView : InfUserControl
+    {
+        /// <summary>
+        /// Only loads the XAML layout. This code-behind adds no handlers.
+        /// </summary>
+        public EnterCloseOffDetailsView()
+        {
+            InitializeComponent();
+        }
+    }
+}
