@@ -1,0 +1,76 @@
+namespace Infusion.Tests
+{
+    using System.Collections.Generic;
+    using BusinessServer;
+    using Cinch;
+    using Infusion.ViewModels;
+    using Infusion.ViewModels.Helpers;
+    using MEFedMVVM.ViewModelLocator;
+
+    /// <summary>
+    /// Composes the client as App.Main does, with a fresh server stand-in for each test class, and
+    /// records the message boxes and popups that view models show.
+    /// </summary>
+    public abstract class TestServer
+    {
+        protected readonly List<string> Messages = new List<string>();
+        protected readonly List<string> Popups = new List<string>();
+
+        protected TestServer()
+        {
+            ViewModelLocator.LocatorBootstrapper.ApplyComposer(new InfWPFRuntimeComposer());
+            InfViewModelBase._messageBoxService = new RecordingMessageBox(Messages);
+            InfViewModelBase._uiVisualizerService = new RecordingVisualizer(Popups);
+        }
+
+        protected InProcessServer Server
+        {
+            get { return (InProcessServer)ViewModelRepository.Instance.Resolver.Container.GetExportedValue<Infusion.DataObjects.IBusinessService>(); }
+        }
+
+        protected static T Create<T>(string name)
+        {
+            return (T)ViewModelRepository.Instance.Resolver.CreateViewModel(name);
+        }
+
+        private class RecordingMessageBox : IMessageBoxService
+        {
+            private readonly List<string> messages;
+
+            public RecordingMessageBox(List<string> messages)
+            {
+                this.messages = messages;
+            }
+
+            public CustomDialogResults Answer = CustomDialogResults.Yes;
+
+            public void ShowError(string message) { messages.Add(message); }
+
+            public void ShowInformation(string message) { messages.Add(message); }
+
+            public CustomDialogResults ShowYesNo(string message, CustomDialogIcons icon)
+            {
+                messages.Add(message);
+                return Answer;
+            }
+        }
+
+        private class RecordingVisualizer : IUIVisualizerService
+        {
+            private readonly List<string> popups;
+
+            public RecordingVisualizer(List<string> popups)
+            {
+                this.popups = popups;
+            }
+
+            public void Register(string key, System.Type winType) { }
+
+            public bool? ShowDialog(string key, object state)
+            {
+                popups.Add(key);
+                return true;
+            }
+        }
+    }
+}
