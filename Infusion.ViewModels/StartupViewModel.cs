@@ -1,11 +1,13 @@
 namespace Infusion.ViewModels
 {
-    using System;
     using Cinch;
     using Infusion.CommonUtilities.Exceptions;
     using MEFedMVVM.ViewModelLocator;
 
-    /// <summary>Signs the user in; the startup window closes when it asks and opens the main window on success.</summary>
+    /// <summary>
+    /// Signs the user in. On success it asks its window to close (CloseRequest): the startup window
+    /// then opens the main window, a sign-in popup just closes.
+    /// </summary>
     [ExportViewModel("StartupViewModel")]
     public class StartupViewModel : InfViewModelBase
     {
@@ -15,8 +17,6 @@ namespace Infusion.ViewModels
         {
             LoginCommand = new SimpleCommand<object, object>(x => Login());
         }
-
-        public event EventHandler CloseRequest;
 
         public SimpleCommand<object, object> LoginCommand { get; private set; }
 
@@ -51,11 +51,7 @@ namespace Infusion.ViewModels
             }
 
             LoginSuccess = true;
-            EventHandler handler = CloseRequest;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
+            OnCloseActivePopUp(true);
         }
     }
 }

@@ -14,15 +14,12 @@ namespace Infusion.SyneLin
     using CommonUtilities.Exceptions;
     using CommonUtilities.Helpers;
     using ViewModels.Helpers;
-    using ViewModels.ViewModels.Setup.Authentication;
     using Cinch;
     using MEFedMVVM.ViewModelLocator;
     using Helpers;
     using System.IO;
     using System.Windows.Media.Animation;
-    using Infusion.BusinessUtilities.Exceptions;
     using Infusion.SyneLin.Enums;
-    using Infusion.ViewModels.Setup.Authentication;
 
     /// <summary>
     /// Interaction logic for App.xaml
@@ -50,7 +47,7 @@ namespace Infusion.SyneLin
         public static void Main()
         {
             // Create the startup window containing a splash screen
-            SplashScreen splashScreen = new SplashScreen("/Resources/Images/Common/SplashScreen.png");
+            SplashScreen splashScreen = new SplashScreen("Resources/Images/Common/SplashScreen.png");
             // With autoClose true, the splash also closes itself once the application has loaded.
             splashScreen.Show(true);
             App app = new App();
@@ -196,7 +193,7 @@ namespace Infusion.SyneLin
             {
                 // Logging failures are swallowed so they cannot raise a second unhandled exception
                 // from inside this handler.
-                Mediator.Instance.NotifyColleaguesAsync<Exception>("Admin.LogUnhandledException", gblException);
+                Mediator.Instance.NotifyColleaguesAsync<Exception>("Admin.LogUnhandledException", gblException ?? e.Exception);
             }
             catch
             {

@@ -3,8 +3,7 @@ using System.Windows;
 namespace Infusion.SyneLin.Helpers
 {
     using Cinch;
-    using Infusion.LlblGen.Entities.TypedList;
-    using Infusion.ViewModels;
+        using Infusion.ViewModels;
     using Infusion.ViewModels.Interfaces;
     using Infusion.SyneLin.AttachedProperties;
     using System;
@@ -442,12 +441,12 @@ namespace Infusion.SyneLin.Helpers
 
                 if (!pane.IsFloating)
                 {
-                    if (Group.SelectedItem == pane && Group.Items.Count > 0)
+                    if (Group.SelectedItem == pane && Group.Items.Count > 1)
                     {
                         needsReselection = true;
 
                         if (Group.SelectedIndex < Group.Items.Count - 1)
-                            removeItemIndex = Group.SelectedIndex;
+                            removeItemIndex = Group.SelectedIndex + 1;
                         else
                             removeItemIndex = Group.SelectedIndex - 1;
                     }
@@ -502,6 +501,7 @@ namespace Infusion.SyneLin.Helpers
             if (Panes.ContainsKey(paneModel))
             {
                 Panes[paneModel].IsSelected = true;
+                return;
             }
 
             var pane = new RadDocumentPane();
@@ -559,8 +559,11 @@ namespace Infusion.SyneLin.Helpers
                     pane.MakeFloatingDockable();
                 }));
 
-                cvWorkspaces.MoveCurrentTo(((RadDocumentPane)Group.Items[savedPosition]).DataContext);
-                Group.SelectedItem = Group.Items[savedPosition];
+                if (savedPosition >= 0)
+                {
+                    cvWorkspaces.MoveCurrentTo(((RadDocumentPane)Group.Items[savedPosition]).DataContext);
+                    Group.SelectedItem = Group.Items[savedPosition];
+                }
             }
             else
             {
@@ -586,7 +589,7 @@ namespace Infusion.SyneLin.Helpers
             PaneGroupExtensions ext = GetPaneGroupExtension(d as RadPaneGroup);
             if (e.NewValue != null)
             {
-                ext.cvWorkspaces.MoveCurrentTo(((RadDocumentPane)e.NewValue).Content);
+                ext.cvWorkspaces.MoveCurrentTo(((RadDocumentPane)e.NewValue).DataContext);
             }
             else
             {

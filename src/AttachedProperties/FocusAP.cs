@@ -1,0 +1,32 @@
+namespace Infusion.SyneLin.AttachedProperties
+{
+    using System.Windows;
+    using System.Windows.Input;
+
+    /// <summary>Setting IsFocused to true moves the keyboard focus to the element.</summary>
+    public static class FocusAP
+    {
+        public static readonly DependencyProperty IsFocusedProperty =
+            DependencyProperty.RegisterAttached("IsFocused", typeof(bool), typeof(FocusAP), new UIPropertyMetadata(false, OnIsFocusedChanged));
+
+        public static bool GetIsFocused(DependencyObject obj)
+        {
+            return (bool)obj.GetValue(IsFocusedProperty);
+        }
+
+        public static void SetIsFocused(DependencyObject obj, bool value)
+        {
+            obj.SetValue(IsFocusedProperty, value);
+        }
+
+        private static void OnIsFocusedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var element = d as UIElement;
+            if (element != null && (bool)e.NewValue)
+            {
+                element.Focus();
+                Keyboard.Focus(element);
+            }
+        }
+    }
+}
