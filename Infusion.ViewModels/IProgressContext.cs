@@ -1,32 +1,15 @@
 namespace Infusion.ViewModels
 {
     using System;
-    using System.ComponentModel;
-    using Infusion.DataObjects;
 
-    /// <summary>The progress sink handed to work that runs under the progress dialog.</summary>
+    /// <summary>The progress sink handed to work that runs under the progress dialog (see ProgressJob).</summary>
     public interface IProgressContext
     {
-        bool Canceled { get; }
-
+        /// <summary>What the work threw, once it has ended.</summary>
         Exception Error { get; set; }
-
-        ClientCallBack ClientCallBack { get; set; }
-
-        bool IsCancellingEnabled { get; set; }
-
-        void CancelEnabled(ref BackgroundWorker worker);
-
-        void UpdateProgress(double value);
 
         void UpdateStatus(string status);
 
-        void UpdateMinimum(double value);
-
-        void UpdateMaximum(double value);
-
         void UpdateIndeterminate(bool isIndeterminate);
-
-        void Finish();
     }
 }

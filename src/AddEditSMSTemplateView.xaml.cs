@@ -35,34 +35,26 @@ namespace Infusion.SyneLin
 
         void OnDropInfo(object sender, DragDropEventArgs e)
         {
-            ItemsControl icon = e.Options.Destination as ItemsControl;
-            System.Collections.IList list = icon.ItemsSource as System.Collections.IList;
+            TextBox textBox = e.Options.Destination as TextBox;
+            if (textBox == null)
+                return;
 
             Infusion.DataObjects.DOTemplateField item = e.Options.Payload as Infusion.DataObjects.DOTemplateField;
             // The border is orange while a drop is possible and reverts to grey for any other
             // status, including after the drop completes.
             if (e.Options.Status == DragStatus.DropPossible)
-                ((ItemsControl)e.Options.Destination).BorderBrush = listBoxDragPossible;
+                textBox.BorderBrush = listBoxDragPossible;
             else
-                ((ItemsControl)e.Options.Destination).BorderBrush = new SolidColorBrush(Colors.Gray);
+                textBox.BorderBrush = new SolidColorBrush(Colors.Gray);
 
-            // The field is inserted before the item under the pointer, or appended when the
-            // pointer is over no item. For example, dropping on the item at index 2 puts the field
-            // at 2 and shifts that item to 3.
-            if (e.Options.Status == DragStatus.DropComplete)
+            // The field goes in as "[[DisplayName]]" at the drop point. A WPF drag (Programmatic
+            // mode) has put it in already through txtMessage_PreviewDrop.
+            if (e.Options.Status == DragStatus.DropComplete && item != null && RadDragAndDropManager.ExecutionMode == DragExecutionMode.Legacy)
             {
-                object itemPointed = GetObjectDataFromPoint(e.Options.Destination as System.Windows.Controls.ListBox, e.Options.RelativeDragPoint);
-
-                int index = 0;
-                if (itemPointed != null)
-                {
-                    index = list.IndexOf(itemPointed);
-                    list.Insert(index, item);
-                }
-                else
-                {
-                    list.Add(item);
-                }
+                int index = GetCaretIndexFromPoint(textBox, e.Options.RelativeDragPoint);
+                textBox.Text = textBox.Text.Insert(index, string.Format("[[{0}]]", item.DisplayName));
+                textBox.SelectionLength = 0;
+                textBox.SelectionStart = textBox.Text.Length;
             }
         }
 

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows;
 using Cinch;
 using System.Windows.Media.Animation;
-using Infusion.CommonUtilities.WPF;
 
 namespace Infusion.SyneLin
 {

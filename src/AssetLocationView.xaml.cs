@@ -7,7 +7,6 @@ namespace Infusion.SyneLin
     using Cinch;
     using Infusion.DataObjects;
     using Infusion.DataObjects.FixedAsset;
-    using Infusion.WpfCustomControls.Controls;
     using Telerik.Windows.Controls;
     using Telerik.Windows.Controls.DragDrop;
     using Telerik.Windows.Controls.GridView;
@@ -105,7 +104,7 @@ namespace Infusion.SyneLin
             bool canSave = true;
             switch (dropPosition)
             {
-                case TreeListViewDropPosition.Inside:
+                case TreeListViewDropPosition.After:
 
                     // can not drop a parent item onto its child!
 
@@ -173,7 +172,7 @@ namespace Infusion.SyneLin
 
                     break;
 
-                case TreeListViewDropPosition.After:
+                case TreeListViewDropPosition.Inside:
                     var droppedAtParent = this.GetParent(targetType, droppedLocation);
                     // GetParent returns the dropped item it was given, so this tests whether the
                     // target is a direct child of the dropped item.
@@ -211,7 +210,7 @@ namespace Infusion.SyneLin
                             else
                             {
                                 // When the target has no children, the midpoint is taken with the
-                                // next item in the grid, as for Inside.
+                                // next item in the grid, as for After.
                                 var index = dindex + 1;
                                 DOFixedAssetLocation nextLocation = null;
 
@@ -228,7 +227,7 @@ namespace Infusion.SyneLin
                             }
                         }
                     }
-                    // Sent for every After drop, including when nothing was changed.
+                    // Sent for every Inside drop, including when nothing was changed.
                     Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetLocations", droppedLocation);
                     break;
             }

@@ -2,8 +2,6 @@ namespace Infusion.SyneLin
 {
     using System.Windows;
 
-    using Infusion.WpfCustomControls.Controls;
-
     /// <summary>
     /// Interaction logic for AssetReconciliationView.xaml
     /// </summary>

@@ -1,7 +1,5 @@
 namespace Infusion.SyneLin
 {
-    using Infusion.WpfCustomControls.Controls;
-
     /// <summary>
     /// Interaction logic for AssetServicingView.xaml
     /// </summary>

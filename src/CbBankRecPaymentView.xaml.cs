@@ -68,7 +68,7 @@ namespace Infusion.SyneLin
 			CbBankRecPaymentViewModel vm = this.DataContext as CbBankRecPaymentViewModel;
 			bool runCellEditEndedCommand = true;
 
-			if (column.UniqueName == "AccountCode")
+			if (column.UniqueName == "TransactionGLAccount.AccountCode")
 			{
 				vm.UpdateTran(tran);
 				// After an account change, the cell-edit-ended command is skipped when the
@@ -124,7 +124,7 @@ namespace Infusion.SyneLin
 
 			DOFinBankStatementTran tran = (DOFinBankStatementTran)((FrameworkElement)e.Row).DataContext;
 			// On a posted line only the Reconciled column can be edited.
-			if (tran.IsPosted && e.Cell.Column.UniqueName != "Reconciled")
+			if (tran.IsPosted && e.Cell.Column.UniqueName != "IsReconciled")
 			{
 				e.Cancel = true;
 			}

@@ -17,7 +17,6 @@ namespace Infusion.SyneLin
     using Infusion.WpfCustomControls;
     using System.Windows.Threading;
     using Infusion.DataObjects;
-    using Infusion.WpfCustomControls.Setup;
     using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
     /// <summary>
@@ -84,7 +83,7 @@ namespace Infusion.SyneLin
 
             var moveToNext = true;
 
-            if (col.UniqueName == "AccountCode")
+            if (col.UniqueName == "TransactionGLAccount.AccountCode")
             {
                 vm.UpdateTran(tran);
 
@@ -143,7 +142,7 @@ namespace Infusion.SyneLin
             var tran = (e.Row as FrameworkElement).DataContext as DOFinBankStatementTran;
 
             // On posted lines only the Reconciled column stays editable.
-            if (tran.IsPosted && e.Cell.Column.UniqueName != "Reconciled")
+            if (tran.IsPosted && e.Cell.Column.UniqueName != "IsReconciled")
             {
                 e.Cancel = true;
             }

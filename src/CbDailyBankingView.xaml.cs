@@ -5,7 +5,6 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 using Infusion.ViewModels;
-using Infusion.BusinessUtilities;
 
 
 namespace Infusion.SyneLin

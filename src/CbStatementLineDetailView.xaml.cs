@@ -69,7 +69,7 @@ namespace Infusion.SyneLin
             if (this.grid1.ItemsSource != null)
             {
                 object cell = this.grid1.Items[currentRowIndex];
-                GridViewColumn column = this.grid1.Columns[0];
+                Telerik.Windows.Controls.GridViewColumn column = this.grid1.Columns[0];
                 GridViewCellInfo cellToBeSelected = new GridViewCellInfo(cell, column, this.grid1);
                 this.grid1.CurrentCellInfo = cellToBeSelected;
                 this.grid1.BeginEdit();

@@ -5,9 +5,6 @@ using Telerik.Windows.Controls;
 using Infusion.DataObjects;
 using Infusion.ViewModels;
 
-using Infusion.CommonUtilities.WPF.Filters;
-using Infusion.CommonUtilities.WPF.FilterExtensions;
-using Infusion.CommonUtilities.WPF.TypeEditors;
 
 namespace Infusion.SyneLin
 {

@@ -64,14 +64,14 @@ namespace Infusion.SyneLin
             // when either debit or credit is changed, set the other one to zero
             if (e.Cell.Column.UniqueName == "Debit")
             {
-                // This guards the (double) casts below. Any other type skips both the clearing and
-                // the variance refresh.
-                if (e.NewData.GetType() == typeof(double))
+                // A cleared cell (null) or a double passes; any other type skips both the clearing
+                // and the variance refresh.
+                if (e.NewData == null || e.NewData.GetType() == typeof(double))
                 {
                     // A line holds a debit or a credit, not both. For example, Credit 50 with
                     // Debit edited from 0 to 120 leaves Debit 120 and Credit 0. Re-entering the
                     // same debit leaves the credit untouched.
-                    if (string.IsNullOrWhiteSpace(e.NewData.ToString()) || double.Equals((double)e.NewData, (double)e.OldData) == false)
+                    if (e.NewData == null || !e.NewData.Equals(e.OldData))
                     {
                         item.Credit = 0;
                     }
@@ -84,10 +84,10 @@ namespace Infusion.SyneLin
             {
                 if (e.Cell.Column.UniqueName == "Credit")
                 {
-                    if (e.NewData.GetType() == typeof(double))
+                    if (e.NewData == null || e.NewData.GetType() == typeof(double))
                     {
                         // This mirrors the Debit branch: a new credit zeroes the debit.
-                        if (string.IsNullOrWhiteSpace(e.NewData.ToString()) || double.Equals((double)e.NewData, (double)e.OldData) == false)
+                        if (e.NewData == null || !e.NewData.Equals(e.OldData))
                         {
                             item.Debit = 0;
                         }
@@ -128,7 +128,7 @@ namespace Infusion.SyneLin
         {
             // This acts on whichever row is current. The column is looked up by its unique name.
             object currentRow = grid1.CurrentItem;
-            GridViewColumn column = grid1.Columns[cellName];
+            Telerik.Windows.Controls.GridViewColumn column = grid1.Columns[cellName];
             GridViewCellInfo gridViewCellInfo = new GridViewCellInfo(currentRow, column, grid1);
             grid1.CurrentCellInfo = gridViewCellInfo;
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Infusion.CommonUtilities;
 using Infusion.DataObjects.Financials;
 using Infusion.ViewModels;
+using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 
 namespace Infusion.SyneLin

@@ -18,7 +18,6 @@ namespace Infusion.SyneLin
 	using Infusion.SyneLin.ValueConverters;
     using Telerik.Windows.Controls.GridView;
     using System.ComponentModel;
-    using Infusion.SyneLin.Styles.SourceStyleDictionaries;
     using System.Diagnostics;
 
     /// <summary>
@@ -49,7 +48,8 @@ namespace Infusion.SyneLin
             Image icon = new Image();
             icon.Source = converter.GetImage("dummy.xls", 16);
             this.ex1.Icon = icon;
-            this.ex3.Icon = icon;
+            // An element shows in one place only, so the second item gets an image of its own.
+            this.ex3.Icon = new Image { Source = icon.Source };
 
             icon = new Image();
             icon.Source = converter.GetImage("dummy.doc", 16);
@@ -309,7 +309,7 @@ namespace Infusion.SyneLin
 
 
         public static readonly DependencyProperty ShowPrintProperty =
-            DependencyProperty.Register("ShowPrint", typeof(object), typeof(GridExportView), new UIPropertyMetadata(true, IsShowPrintChanged));
+            DependencyProperty.Register("ShowPrint", typeof(bool), typeof(GridExportView), new UIPropertyMetadata(true, IsShowPrintChanged));
 
         /// <summary>
         /// Notifies bindings of the separator, then updates the print item and separator

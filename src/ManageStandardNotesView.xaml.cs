@@ -5,20 +5,9 @@ using Telerik.Windows.Controls;
 using Infusion.DataObjects;
 using Infusion.ViewModels;
 
-using Infusion.CommonUtilities.WPF.Filters;
-using Infusion.CommonUtilities.WPF.FilterExtensions;
-using Infusion.CommonUtilities.WPF.TypeEditors;
 using Infusion.DataObjects.GridResults;
 using Infusion.DataObjects.Financials;
 using Infusion.DataObjects.GridResults.Financials;
-using Infusion.DataObjects.Contacts;
-using Infusion.DataObjects.GridResults.Contacts;
-using Infusion.DataObjects.Admin;
-using Infusion.DataObjects.GridResults.Admin;
-using Infusion.DataObjects.Medical;
-using Infusion.DataObjects.GridResults.Medical;
-using Infusion.DataObjects.Security;
-using Infusion.DataObjects.GridResults.Security;
 using Telerik.Windows.Controls.GridView;
 
 namespace Infusion.SyneLin

@@ -81,7 +81,7 @@ namespace Infusion.SyneLin
             this.InitializeComponent();
             _bgWorker.WorkerSupportsCancellation = true;
             IsCancellingEnabled = false;
-            this.CancelButton.Click += CancelButton_Click;
+            this.Loaded += ProgressDialog_Loaded;
 
             progressTimer = new DispatcherTimer(DispatcherPriority.SystemIdle, Dispatcher);
             // Removing before adding keeps exactly one Tick subscription.
@@ -112,6 +112,20 @@ namespace Infusion.SyneLin
                     new System.Threading.Thread(new System.Threading.ThreadStart(StartWork)).Start();
                 else
                     StartWork();
+            }
+        }
+
+        /// <summary>
+        /// Opened as popup "Common.ProgressDialog" with a view model's ProgressJob as DataContext:
+        /// runs its work in the background, showing its ClientCallBack's messages.
+        /// </summary>
+        void ProgressDialog_Loaded(object sender, RoutedEventArgs e)
+        {
+            ProgressJob job = DataContext as ProgressJob;
+            if (job != null)
+            {
+                ClientCallBack = job.ClientCallBack;
+                StartJob(new ProgressWorkerDelegate(job.Work), true);
             }
         }
 
@@ -180,7 +194,7 @@ namespace Infusion.SyneLin
         private void StartWork()
         {
             //used for async via thread
-            workDelegate.Invoke();
+            workDelegate.Invoke(this);
         }
 
         public void AutoIncrement()

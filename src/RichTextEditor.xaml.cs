@@ -381,6 +381,12 @@ namespace Infusion.SyneLin
 
         private void LoadRtfFromBytes()
         {
+            // No content (a new text) empties the editor.
+            if (this.RtfByteContent == null || this.RtfByteContent.Length == 0)
+            {
+                this.rtb.Document.Blocks.Clear();
+                return;
+            }
 
             // create stream
             using (var stream = new MemoryStream())

@@ -5,7 +5,6 @@ namespace Infusion.SyneLin
     using Cinch;
     using CommonUtilities.Helpers;
     using Enums;
-    using Infusion.ViewModels.ViewModels.Setup.System;
 
     /// <summary>
     /// Interaction logic for SystemLockoutDatesView.xaml

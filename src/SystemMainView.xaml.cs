@@ -5,6 +5,7 @@ namespace Infusion.SyneLin
     using Cinch;
     using CommonUtilities.Helpers;
     using Enums;
+    using Infusion.ViewModels.ViewModels.Setup.System;
 
     /// <summary>
     /// Interaction logic for SystemMainView.xaml

@@ -71,12 +71,16 @@ namespace Infusion.SyneLin.AttachedBehaviours
             // Always detach first, so setting IsEnabled true twice never adds the handler twice,
             // and false leaves it detached.
             rdp.ParseDateTimeValue -= rdp_ParseDateTimeValue;
+            rdp.DataContextChanged -= rdp_DataContextChanged;
+            rdp.PreviewLostKeyboardFocus -= rdp_PreviewLostKeyboardFocus;
 
             var controlEnabled = e.NewValue != null && e.NewValue.GetType() == typeof(bool) && (bool)e.NewValue;
 
             if (controlEnabled)
             {
                 rdp.ParseDateTimeValue += rdp_ParseDateTimeValue;
+                rdp.DataContextChanged += rdp_DataContextChanged;
+                rdp.PreviewLostKeyboardFocus += rdp_PreviewLostKeyboardFocus;
             }
         }
 
@@ -89,12 +93,18 @@ namespace Infusion.SyneLin.AttachedBehaviours
         {
             //// Set the Grid binding to validate data and exceptions when updating ///
             var dataBinding = BindingOperations.GetBinding(sender as RadDateTimePicker, RadDateTimePicker.SelectedDateProperty);
-            // Needs an existing SelectedDate binding; without one, nothing is changed.
-            if (dataBinding != null)
+            // Needs an existing SelectedDate binding; without one, nothing is changed. A binding in
+            // use cannot be changed, so a copy that validates replaces it, once.
+            if (dataBinding != null && !dataBinding.ValidationRules.OfType<DateTimeValidator>().Any())
             {
-                dataBinding.ValidatesOnDataErrors = true;
-                dataBinding.ValidatesOnExceptions = true;
-                dataBinding.ValidationRules.Add(new DateTimeValidator());
+                var validating = new Binding { Path = dataBinding.Path, Mode = dataBinding.Mode, UpdateSourceTrigger = dataBinding.UpdateSourceTrigger, Converter = dataBinding.Converter, ConverterParameter = dataBinding.ConverterParameter };
+                if (dataBinding.ElementName != null) validating.ElementName = dataBinding.ElementName;
+                if (dataBinding.RelativeSource != null) validating.RelativeSource = dataBinding.RelativeSource;
+                if (dataBinding.Source != null) validating.Source = dataBinding.Source;
+                validating.ValidatesOnDataErrors = true;
+                validating.ValidatesOnExceptions = true;
+                validating.ValidationRules.Add(new DateTimeValidator());
+                BindingOperations.SetBinding((DependencyObject)sender, RadDateTimePicker.SelectedDateProperty, validating);
             }
         }
 
@@ -129,9 +139,10 @@ namespace Infusion.SyneLin.AttachedBehaviours
             var dtp = sender as RadDateTimePicker;
 
             DateTime dtim;
-            // Blank text is accepted. Any other text that DateTime.TryParse rejects in the current
-            // culture is flagged.
-            if (!string.IsNullOrWhiteSpace(dtp.CurrentDateTimeText)  && !DateTime.TryParse(dtp.CurrentDateTimeText, out dtim))
+            // Blank text is accepted. Any other text that neither DateTime.TryParse in the picker's
+            // culture nor the digit rule of ParseDigits accepts is flagged.
+            if (!string.IsNullOrWhiteSpace(dtp.CurrentDateTimeText) && !DateTime.TryParse(dtp.CurrentDateTimeText, dtp.Culture ?? System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out dtim)
+                && ParseDigits(dtp.CurrentDateTimeText, out dtim) != true)
             {
                 var dataBinding = BindingOperations.GetBinding(dtp, RadDateTimePicker.SelectedDateProperty);
                 if (dataBinding != null)
@@ -164,13 +175,31 @@ namespace Infusion.SyneLin.AttachedBehaviours
         /// <param name="args">The <see cref="Telerik.Windows.Controls.ParseDateTimeEventArgs"/> instance containing the event data.</param>
         private static void rdp_ParseDateTimeValue(object sender, ParseDateTimeEventArgs args)
         {
+            DateTime parsedDate;
+            bool? parsed = ParseDigits(args.TextToParse, out parsedDate);
+            // Text that is not digits is left as the picker parsed it.
+            if (parsed.HasValue)
+            {
+                args.IsParsingSuccessful = parsed.Value;
+                if (parsed.Value)
+                    args.Result = parsedDate;
+            }
+        }
+
+        /// <summary>
+        /// Parses digit-only text: true with the date, false for digits that make no date, null
+        /// for other text.
+        /// </summary>
+        private static bool? ParseDigits(string textToParse, out DateTime result)
+        {
+            result = CommonUtilities.GlobalConstants.MinimumDate;
             // Only whether this pattern starts with 'd' is used. Day-first patterns take ddMM
             // order; all others, including year-first ones, take MMdd.
             var shortDateUserFormat = System.Globalization.DateTimeFormatInfo.CurrentInfo.ShortDatePattern;
             //// Format the string text in preperation for the next operation
-            var format = args.TextToParse;
+            var format = textToParse;
             // A single slash is dropped, so "12/04" becomes "1204". With two or more slashes, the
-            // handler leaves the args untouched.
+            // text is not parsed here.
             if (format.Count(x => x == '/') == 1)
                 format = format.Replace("/", "");
 
@@ -178,8 +207,7 @@ namespace Infusion.SyneLin.AttachedBehaviours
             {
                 try
                 {
-                    // Digit counts other than 4, 6 or 8 keep this MinimumDate, and it is still
-                    // returned as a successful result.
+                    // Digit counts other than 4, 6 or 8 keep this MinimumDate and parse nothing.
                     DateTime parsedDate = CommonUtilities.GlobalConstants.MinimumDate;
                     // Only all-digit text longer than two characters that fits in an int is
                     // handled here.
@@ -272,17 +300,19 @@ namespace Infusion.SyneLin.AttachedBehaviours
                         }
 
                         //// Set the result variables to the custom formatted date //// 
-                        args.IsParsingSuccessful = true;
-                        args.Result = parsedDate;
+                        result = parsedDate;
+                        return format.Length == 4 || format.Length == 6 || format.Length == 8;
                     }
                 }
                 catch (ArgumentOutOfRangeException)
                 {
                     // An impossible day or month, such as "310224" in day-first order, throws in
                     // DateTime and is reported as a failed parse.
-                    args.IsParsingSuccessful = false;
+                    return false;
                 }
             }
+
+            return null;
         }
 
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Infusion.DataObjects;
-using Infusion.DataObjects.Transient;
 
 namespace Infusion.SyneLin.AttachedProperties
 {

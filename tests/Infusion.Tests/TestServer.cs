@@ -1,5 +1,6 @@
 namespace Infusion.Tests
 {
+    using System;
     using System.Collections.Generic;
     using BusinessServer;
     using Cinch;
@@ -18,6 +19,10 @@ namespace Infusion.Tests
 
         protected TestServer()
         {
+            // The Mediator holds its colleagues weakly: collecting drops the view models of earlier
+            // tests, so that they do not answer this test's messages.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             ViewModelLocator.LocatorBootstrapper.ApplyComposer(new InfWPFRuntimeComposer());
             InfViewModelBase._messageBoxService = new RecordingMessageBox(Messages);
             InfViewModelBase._uiVisualizerService = new RecordingVisualizer(Popups);

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Cinch;
-using Infusion.ViewModels.ImportExportModule;
 
 namespace Infusion.SyneLin.Popups.ImportExport
 {

@@ -1,0 +1,115 @@
+namespace Infusion.ViewModels
+{
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using Cinch;
+    using Infusion.DataObjects;
+    using MEFedMVVM.ViewModelLocator;
+
+    /// <summary>
+    /// The queued e-mails: ticking Send (then Save) stores which ones go out, ticking Tag (then
+    /// Delete) removes them from the queue. The view enables Save and Delete as boxes are ticked.
+    /// </summary>
+    [ExportViewModel("EmailQueueViewModel")]
+    public class EmailQueueViewModel : InfViewModelBase
+    {
+        private bool isBusy;
+        private bool saveEnabled;
+        private bool deleteEnabled;
+
+        public EmailQueueViewModel()
+        {
+            DisplayName = "E-mail queue";
+            SaveCommand = new SimpleCommand<object, object>(x => SaveEnabled, x => Save());
+            DeleteCommand = new SimpleCommand<object, object>(x => DeleteEnabled, x => Delete());
+            IsBusy = true;
+            Emails = new ObservableCollection<DOEmailQueue>(Server.GetEmailQueue());
+            IsBusy = false;
+        }
+
+        public ObservableCollection<DOEmailQueue> Emails { get; private set; }
+
+        public SimpleCommand<object, object> SaveCommand { get; private set; }
+
+        public SimpleCommand<object, object> DeleteCommand { get; private set; }
+
+        /// <summary>True while the queue loads, so that the boxes set by loading enable nothing.</summary>
+        public bool IsBusy
+        {
+            get { return isBusy; }
+            private set
+            {
+                isBusy = value;
+                NotifyPropertyChanged("IsBusy");
+            }
+        }
+
+        public bool SaveEnabled
+        {
+            get { return saveEnabled; }
+            set
+            {
+                saveEnabled = value;
+                NotifyPropertyChanged("SaveEnabled");
+            }
+        }
+
+        public bool DeleteEnabled
+        {
+            get { return deleteEnabled; }
+            set
+            {
+                deleteEnabled = value;
+                NotifyPropertyChanged("DeleteEnabled");
+            }
+        }
+
+        /// <summary>Stores the Send flags under the progress dialog, which shows the server's progress.</summary>
+        private void Save()
+        {
+            var emails = Emails.ToList();
+            var callBack = new ClientCallBack();
+            IProgressContext progress = null;
+            _uiVisualizerService.ShowDialog("Common.ProgressDialog", new ProgressJob(
+                context =>
+                {
+                    progress = context;
+                    context.UpdateIndeterminate(true);
+                    context.UpdateStatus("Saving the e-mail queue");
+                    Server.SaveEmailQueueSendFlags(emails, callBack);
+                },
+                callBack));
+            if (progress != null && progress.Error != null)
+            {
+                _messageBoxService.ShowError(progress.Error.Message);
+                return;
+            }
+
+            SaveEnabled = false;
+        }
+
+        private void Delete()
+        {
+            var tagged = Emails.Where(x => x.Tagged).ToList();
+            if (tagged.Count == 0)
+            {
+                _messageBoxService.ShowInformation("Tag the e-mails to delete first.");
+                DeleteEnabled = false;
+                return;
+            }
+
+            if (_messageBoxService.ShowYesNo(string.Format("Delete the {0} tagged e-mail(s) from the queue?", tagged.Count), CustomDialogIcons.Question) != CustomDialogResults.Yes)
+            {
+                return;
+            }
+
+            Server.DeleteEmailQueue(tagged.Select(x => x.Id));
+            foreach (DOEmailQueue email in tagged)
+            {
+                Emails.Remove(email);
+            }
+
+            DeleteEnabled = false;
+        }
+    }
+}

@@ -1,0 +1,157 @@
+namespace Infusion.ViewModels.FixedAssetModule
+{
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using Cinch;
+    using Infusion.DataObjects;
+
+    /// <summary>
+    /// A tree kept in order by Sequence (asset types, locations) that the user rearranges by drag
+    /// and drop in its view. The view gives the moved item its new ParentID and Sequence and
+    /// announces it (Reorder): the item moves in the bound tree at once, because the view reads the
+    /// tree's rows back straight after. The view then numbers every row in that order and sends
+    /// the whole list (Resequence), which is saved before the tree is reloaded.
+    /// </summary>
+    public abstract class AssetTreeViewModel<T> : InfViewModelBase
+        where T : class, IDOSequence
+    {
+        private readonly string expandMessage;
+        private readonly string underItselfMessage;
+        private ObservableCollection<T> topLevel;
+
+        protected AssetTreeViewModel(string expandMessage, string underItselfMessage)
+        {
+            this.expandMessage = expandMessage;
+            this.underItselfMessage = underItselfMessage;
+        }
+
+        /// <summary>The top-level items; each holds its own children.</summary>
+        public ObservableCollection<T> TopLevel
+        {
+            get { return topLevel; }
+            private set
+            {
+                topLevel = value;
+                NotifyPropertyChanged("TopLevel");
+            }
+        }
+
+        protected abstract List<T> LoadRows();
+
+        protected abstract void SaveOrder(List<T> rows);
+
+        protected abstract int IdOf(T item);
+
+        protected abstract int ParentIdOf(T item);
+
+        protected abstract void SetParentId(T item, int parentID);
+
+        protected abstract T ParentOf(T item);
+
+        protected abstract void SetParent(T item, T parent);
+
+        protected abstract IList<T> ChildrenOf(T item);
+
+        /// <summary>Why the item may not go under the parent (0: top level); null when it may.</summary>
+        protected virtual string Refusal(T item, int parentID)
+        {
+            return null;
+        }
+
+        /// <summary>Builds the tree from the server's rows, then asks the view to expand it.</summary>
+        protected void Load()
+        {
+            List<T> rows = LoadRows();
+            var top = new ObservableCollection<T>();
+            foreach (T row in rows.OrderBy(x => x.Sequence))
+            {
+                T parent = rows.FirstOrDefault(x => IdOf(x) == ParentIdOf(row));
+                SetParent(row, parent);
+                (parent == null ? top : ChildrenOf(parent)).Add(row);
+            }
+
+            TopLevel = top;
+            Mediator.Instance.NotifyColleagues<bool>(expandMessage, true);
+        }
+
+        /// <summary>
+        /// Moves the item under the parent its ParentID names, among its new siblings by Sequence
+        /// (after those of an equal one). Placing it under itself or one of its descendants, or
+        /// where Refusal says no, is refused with a message and its ParentID is put back.
+        /// </summary>
+        protected void Reorder(IDOSequence moved)
+        {
+            T item = moved as T;
+            if (item == null || Find(TopLevel, IdOf(item)) != item)
+            {
+                return;
+            }
+
+            T oldParent = ParentOf(item);
+            T newParent = Find(TopLevel, ParentIdOf(item));
+            string refusal = IsWithin(newParent, item) ? underItselfMessage : Refusal(item, ParentIdOf(item));
+            if (refusal != null)
+            {
+                _messageBoxService.ShowInformation(refusal);
+                SetParentId(item, oldParent == null ? 0 : IdOf(oldParent));
+                return;
+            }
+
+            Siblings(oldParent).Remove(item);
+            IList<T> siblings = Siblings(newParent);
+            int index = 0;
+            while (index < siblings.Count && siblings[index].Sequence <= item.Sequence)
+            {
+                index++;
+            }
+
+            siblings.Insert(index, item);
+            SetParent(item, newParent);
+        }
+
+        /// <summary>Saves the order of the rows (this tree's, renumbered by the view) and reloads.</summary>
+        protected void Resequence(List<T> rows)
+        {
+            if (rows.Count == 0 || Find(TopLevel, IdOf(rows[0])) != rows[0])
+            {
+                return;
+            }
+
+            SaveOrder(rows);
+            Load();
+        }
+
+        private T Find(IEnumerable<T> items, int id)
+        {
+            foreach (T item in items)
+            {
+                T found = IdOf(item) == id ? item : Find(ChildrenOf(item), id);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
+
+        private bool IsWithin(T node, T item)
+        {
+            for (T n = node; n != null; n = ParentOf(n))
+            {
+                if (n == item)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        private IList<T> Siblings(T parent)
+        {
+            return parent == null ? TopLevel : ChildrenOf(parent);
+        }
+    }
+}

@@ -1,0 +1,82 @@
+namespace Infusion.ViewModels.FixedAssetModule
+{
+    using System.Collections.Generic;
+    using Cinch;
+    using Infusion.DataObjects;
+    using Infusion.DataObjects.FixedAsset;
+    using MEFedMVVM.ViewModelLocator;
+
+    /// <summary>The asset-type tree (AssetTypeView), rearranged by drag and drop.</summary>
+    [ExportViewModel("AssetTypeViewModel")]
+    public class AssetTypeViewModel : AssetTreeViewModel<DOFixedAssetType>
+    {
+        /// <summary>The view's own message for a top-level type without all its GL accounts.</summary>
+        public const string TopLevelMessage = "An Asset Type must have all Account GL Codes completed to be a top level Asset Type.";
+
+        public AssetTypeViewModel()
+            : base("FixedAsset.AssetTypesExpand", "An Asset Type cannot be placed under itself or one of its own sub-types.")
+        {
+            DisplayName = "Asset Types";
+            Load();
+        }
+
+        protected override List<DOFixedAssetType> LoadRows()
+        {
+            return Server.GetFixedAssetTypes();
+        }
+
+        protected override void SaveOrder(List<DOFixedAssetType> rows)
+        {
+            Server.SaveFixedAssetTypeOrder(rows);
+        }
+
+        protected override int IdOf(DOFixedAssetType item)
+        {
+            return item.FixedAssetTypeID;
+        }
+
+        protected override int ParentIdOf(DOFixedAssetType item)
+        {
+            return item.ParentID;
+        }
+
+        protected override void SetParentId(DOFixedAssetType item, int parentID)
+        {
+            item.ParentID = parentID;
+        }
+
+        protected override DOFixedAssetType ParentOf(DOFixedAssetType item)
+        {
+            return item.ParentType;
+        }
+
+        protected override void SetParent(DOFixedAssetType item, DOFixedAssetType parent)
+        {
+            item.ParentType = parent;
+        }
+
+        protected override IList<DOFixedAssetType> ChildrenOf(DOFixedAssetType item)
+        {
+            return item.Children;
+        }
+
+        /// <summary>A top-level type needs its asset, accumulated and expense depreciation accounts.</summary>
+        protected override string Refusal(DOFixedAssetType item, int parentID)
+        {
+            bool complete = !string.IsNullOrWhiteSpace(item.AssetGLID) && !string.IsNullOrWhiteSpace(item.AccumDepGLID) && !string.IsNullOrWhiteSpace(item.ExpenseDepGLID);
+            return parentID == 0 && !complete ? TopLevelMessage : null;
+        }
+
+        [MediatorMessageSink("FixedAsset.ReorderAssetTypes")]
+        private void ReorderAssetTypes(IDOSequence assetType)
+        {
+            Reorder(assetType);
+        }
+
+        [MediatorMessageSink("FixedAsset.ResequenceAssetTypes")]
+        private void ResequenceAssetTypes(List<DOFixedAssetType> assetTypes)
+        {
+            Resequence(assetTypes);
+        }
+    }
+}

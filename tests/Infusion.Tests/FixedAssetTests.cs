@@ -1,0 +1,285 @@
+namespace Infusion.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using Cinch;
+    using Infusion.DataObjects;
+    using Infusion.DataObjects.FixedAsset;
+    using Infusion.ViewModels;
+    using Infusion.ViewModels.FixedAssetModule;
+    using Xunit;
+
+    public class FixedAssetTests : TestServer
+    {
+        [Fact]
+        public void AReorderMovesAnAssetTypeAtOnceAndTheResequenceSavesTheOrder()
+        {
+            var listener = new Listener();
+            var types = Create<AssetTypeViewModel>("AssetTypeViewModel");
+            DOFixedAssetType vehicles = types.TopLevel.Single(x => x.Description == "Motor vehicles");
+            DOFixedAssetType computers = types.TopLevel.Single(x => x.Description == "Computer equipment");
+            DOFixedAssetType laptops = computers.Children.Single();
+
+            // As the view drops Laptops inside Motor vehicles: ahead of its first child.
+            laptops.ParentID = vehicles.FixedAssetTypeID;
+            laptops.Sequence = (vehicles.Sequence + vehicles.Children[0].Sequence) / 2;
+            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", laptops);
+
+            Assert.Equal(new[] { "Laptops", "Cars", "Trucks" }, vehicles.Children.Select(x => x.Description));
+            Assert.Same(vehicles, laptops.ParentType);
+            Assert.Empty(computers.Children);
+
+            Mediator.Instance.NotifyColleagues("FixedAsset.ResequenceAssetTypes", Renumber(types.TopLevel, x => x.Children));
+
+            Assert.Contains("FixedAsset.AssetTypesExpand", listener.Heard);
+            DOFixedAssetType saved = Create<AssetTypeViewModel>("AssetTypeViewModel").TopLevel.Single(x => x.Description == "Motor vehicles");
+            Assert.Equal(new[] { "Laptops", "Cars", "Trucks" }, saved.Children.Select(x => x.Description));
+            Assert.Equal(4, saved.Children[0].Sequence);
+        }
+
+        [Fact]
+        public void AReorderMovesALocationAtOnceAndTheResequenceSavesTheOrder()
+        {
+            var listener = new Listener();
+            var locations = Create<AssetLocationViewModel>("AssetLocationViewModel");
+            DOFixedAssetLocation headOffice = locations.TopLevel[0];
+            DOFixedAssetLocation warehouse = locations.TopLevel[1];
+            DOFixedAssetLocation loadingBay = warehouse.Children.Single();
+
+            // As the view drops Loading bay before Ground floor, the first row within Head office.
+            loadingBay.ParentID = headOffice.FixedAssetLocationID;
+            loadingBay.Sequence = (headOffice.Sequence + headOffice.Children[0].Sequence) / 2;
+            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetLocations", loadingBay);
+
+            Assert.Equal(new[] { "Loading bay", "Ground floor", "First floor" }, headOffice.Children.Select(x => x.Description));
+            Assert.Same(headOffice, loadingBay.ParentLocation);
+            Assert.Empty(warehouse.Children);
+
+            Mediator.Instance.NotifyColleagues("FixedAsset.ResequenceAssetLocations", Renumber(locations.TopLevel, x => x.Children));
+
+            Assert.Contains("FixedAsset.AssetLocationsExpand", listener.Heard);
+            var saved = Create<AssetLocationViewModel>("AssetLocationViewModel");
+            Assert.Equal(new[] { "Loading bay", "Ground floor", "First floor" }, saved.TopLevel[0].Children.Select(x => x.Description));
+            Assert.Empty(saved.TopLevel[1].Children);
+        }
+
+        [Fact]
+        public void ATopLevelAssetTypeNeedsItsThreeGLCodes()
+        {
+            var types = Create<AssetTypeViewModel>("AssetTypeViewModel");
+            DOFixedAssetType vehicles = types.TopLevel.Single(x => x.Description == "Motor vehicles");
+            DOFixedAssetType cars = vehicles.Children.Single(x => x.Description == "Cars");
+            DOFixedAssetType trucks = vehicles.Children.Single(x => x.Description == "Trucks");
+
+            cars.ParentID = 0;
+            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", cars);
+            trucks.ParentID = 0;
+            trucks.Sequence = 100;
+            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", trucks);
+
+            Assert.Equal(AssetTypeViewModel.TopLevelMessage, Messages.Single());
+            Assert.Equal(vehicles.FixedAssetTypeID, cars.ParentID);
+            Assert.Equal(new[] { cars }, vehicles.Children);
+            Assert.Same(trucks, types.TopLevel.Last());
+        }
+
+        [Fact]
+        public void AnAssetTypeCannotBeMovedUnderItsOwnSubType()
+        {
+            var types = Create<AssetTypeViewModel>("AssetTypeViewModel");
+            DOFixedAssetType vehicles = types.TopLevel.Single(x => x.Description == "Motor vehicles");
+            DOFixedAssetType cars = vehicles.Children.Single(x => x.Description == "Cars");
+
+            vehicles.ParentID = cars.FixedAssetTypeID;
+            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", vehicles);
+
+            Assert.Single(Messages);
+            Assert.Equal(0, vehicles.ParentID);
+            Assert.Contains(vehicles, types.TopLevel);
+            Assert.Empty(cars.Children);
+        }
+
+        [Fact]
+        public void ARefreshKeepsTheScrollPositionAroundTheReloadedResults()
+        {
+            var search = Create<SearchFixedAssetViewModel>("SearchFixedAssetViewModel");
+            var listener = new Listener();
+            var enabled = new List<bool>();
+            search.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "IsGridEnabled")
+                {
+                    enabled.Add(search.IsGridEnabled);
+                }
+            };
+
+            search.SearchText = "laptop";
+            search.SearchCommand.Execute(null);
+
+            Assert.Equal(new[] { "FA004", "FA005" }, search.Results.Select(x => x.AssetCode));
+            Assert.Equal(new[] { "SetVerticalScrollFixedAsset", "ScrollFixedAsset" }, listener.Heard);
+            Assert.Equal(new[] { false, true }, enabled);
+        }
+
+        [Fact]
+        public void ANewAssetIsAddedInAddModeAndEditedWithItsCodeFixed()
+        {
+            var search = Create<SearchFixedAssetViewModel>("SearchFixedAssetViewModel");
+            search.NewCommand.Execute(null);
+            AssetDetailViewModel detail = search.AssetDetail;
+            Assert.Equal(ViewMode.AddMode, detail.CurrentViewMode);
+
+            detail.Asset.AssetCode = "FA007";
+            detail.Asset.Description = "Forklift";
+            detail.Asset.FixedAssetTypeID = detail.AssetTypes.Single(x => x.Description == "Trucks").FixedAssetTypeID;
+            detail.Asset.FixedAssetLocationID = detail.AssetLocations.Single(x => x.Description == "Loading bay").FixedAssetLocationID;
+            detail.SaveCommand.Execute(null);
+
+            Assert.Null(search.AssetDetail);
+            search.SelectedAsset = search.Results.Single(x => x.AssetCode == "FA007");
+            Assert.Equal("Loading bay", search.SelectedAsset.LocationDescription);
+            search.EditCommand.Execute(null);
+            Assert.Equal(ViewMode.EditMode, search.AssetDetail.CurrentViewMode);
+            Assert.True(search.AssetDetail.IsCodeReadOnly);
+            Assert.Equal("Forklift", search.AssetDetail.Asset.Description);
+        }
+
+        [Fact]
+        public void AnAssetCodeUsedByAnotherAssetIsRefused()
+        {
+            var search = Create<SearchFixedAssetViewModel>("SearchFixedAssetViewModel");
+            search.NewCommand.Execute(null);
+            DOFixedAsset asset = search.AssetDetail.Asset;
+            asset.AssetCode = "FA001";
+            asset.Description = "Second building";
+            asset.FixedAssetTypeID = 1;
+            asset.FixedAssetLocationID = 1;
+            search.AssetDetail.SaveCommand.Execute(null);
+
+            Assert.Equal("The asset code FA001 is used by another asset.", Messages.Single());
+            Assert.NotNull(search.AssetDetail);
+            Assert.Equal(6, Server.SearchFixedAssets(null).Count);
+        }
+
+        [Fact]
+        public void LabelsArePrintedInTheQuantitiesAskedForAndThenNoMore()
+        {
+            var labels = Create<FixedAssetLabelViewModel>("FixedAssetLabelViewModel");
+            Assert.Equal(new[] { "FA005", "FA006" }, labels.Labels.Where(x => x.LabelQuantity.Quantity == 1).Select(x => x.FixedAsset.AssetCode));
+
+            labels.Labels.Single(x => x.FixedAsset.AssetCode == "FA001").LabelQuantity.Quantity = 2;
+            labels.PrintCommand.Execute(null);
+
+            Assert.Equal(new[] { "FA001 Office building", "FA001 Office building", "FA005 Laptop, sales", "FA006 File server" }, Server.PrintedLabels);
+            Assert.All(labels.Labels, x => Assert.Equal(0, x.LabelQuantity.Quantity));
+            labels.PrintCommand.Execute(null);
+            Assert.Equal(new[] { "4 label(s) printed.", "There are no labels to print." }, Messages);
+            Assert.Equal(4, Server.PrintedLabels.Count);
+        }
+
+        [Fact]
+        public void AReconciliationListsTheMissingAssetsAndRecordsTheCount()
+        {
+            var reconciliation = Create<AssetReconciliationViewModel>("AssetReconciliationViewModel");
+            var popups = new List<string>();
+            List<string> listed = null;
+            InfViewModelBase._uiVisualizerService = new ScriptedVisualizer((key, state) =>
+            {
+                popups.Add(key);
+                bool? result = null;
+                var popup = (ViewModelBase)state;
+                popup.CloseRequest += (s, e) => result = e.Result;
+                var start = state as StartAssetReconciliationViewModel;
+                if (start != null)
+                {
+                    start.SelectedLocation = start.Locations.Single(x => x.Description == "Head office");
+                    start.StartCommand.Execute(null);
+                }
+                else
+                {
+                    var missing = (MissingAssetRecViewModel)state;
+                    listed = missing.MissingAssets.Select(x => x.FixedAsset.AssetCode).ToList();
+                    missing.ConfirmCommand.Execute(null);
+                }
+
+                return result;
+            });
+
+            reconciliation.StartCommand.Execute(null);
+            Assert.Equal(new[] { "FA001", "FA004", "FA005", "FA006" }, reconciliation.Lines.Select(x => x.FixedAsset.AssetCode));
+            foreach (DOFixedAssetRecLine line in reconciliation.Lines.Where(x => x.FixedAsset.AssetCode != "FA005"))
+            {
+                line.IsFound = true;
+            }
+
+            reconciliation.CompleteCommand.Execute(null);
+
+            Assert.Equal(new[] { "FixedAsset.StartReconciliationView", "FixedAsset.MissingAssetRecView" }, popups);
+            Assert.Equal(new[] { "FA005" }, listed);
+            Assert.Equal("The count of Head office is recorded: 3 found, 1 missing.", Messages.Single());
+            Assert.True(Server.GetFixedAsset(5).IsMissing);
+            Assert.Equal(DateTime.Today, Server.GetFixedAsset(4).LastSeenDate);
+            Assert.Empty(reconciliation.Lines);
+        }
+
+        /// <summary>Numbers the expanded rows 0, 2, 4, … in display order, as the tree views do.</summary>
+        private static List<T> Renumber<T>(IEnumerable<T> topLevel, Func<T, IEnumerable<T>> children)
+            where T : IDOSequence
+        {
+            var rows = new List<T>();
+            void Add(IEnumerable<T> level)
+            {
+                foreach (T item in level)
+                {
+                    item.Sequence = rows.Count * 2;
+                    rows.Add(item);
+                    Add(children(item));
+                }
+            }
+
+            Add(topLevel);
+            return rows;
+        }
+
+        /// <summary>Hears the messages the fixed-asset views receive.</summary>
+        private class Listener
+        {
+            public readonly List<string> Heard = new List<string>();
+
+            public Listener()
+            {
+                Mediator.Instance.Register(this);
+            }
+
+            [MediatorMessageSink("FixedAsset.AssetTypesExpand")]
+            private void TypesExpand(bool dummy) => Heard.Add("FixedAsset.AssetTypesExpand");
+
+            [MediatorMessageSink("FixedAsset.AssetLocationsExpand")]
+            private void LocationsExpand(bool dummy) => Heard.Add("FixedAsset.AssetLocationsExpand");
+
+            [MediatorMessageSink("SetVerticalScrollFixedAsset")]
+            private void SetVerticalScroll(bool dummy) => Heard.Add("SetVerticalScrollFixedAsset");
+
+            [MediatorMessageSink("ScrollFixedAsset")]
+            private void Scroll(bool dummy) => Heard.Add("ScrollFixedAsset");
+        }
+
+        private class ScriptedVisualizer : IUIVisualizerService
+        {
+            private readonly Func<string, object, bool?> show;
+
+            public ScriptedVisualizer(Func<string, object, bool?> show)
+            {
+                this.show = show;
+            }
+
+            public void Register(string key, Type winType) { }
+
+            public bool? ShowDialog(string key, object state)
+            {
+                return show(key, state);
+            }
+        }
+    }
+}
