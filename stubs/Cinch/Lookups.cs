@@ -37,15 +37,6 @@ namespace Cinch
     /// <summary>Contextual data handed to a view opened as a workspace.</summary>
     public class WorkspaceData
     {
-        public WorkspaceData(string viewLookupKey, object dataValue)
-        {
-            ViewLookupKey = viewLookupKey;
-            DataValue = dataValue;
-        }
-
-        public string ViewLookupKey { get; private set; }
-
-        public object DataValue { get; private set; }
     }
 
     public interface IWorkSpaceAware

@@ -59,18 +59,6 @@ namespace Cinch
             }
         }
 
-        /// <summary>Removes every sink of the object.</summary>
-        public void Unregister(object view)
-        {
-            lock (sinks)
-            {
-                foreach (List<Sink> list in sinks.Values)
-                {
-                    list.RemoveAll(s => s.Target.Target == view);
-                }
-            }
-        }
-
         /// <summary>Calls every live sink of the key whose parameter accepts the message; true when one was called.</summary>
         public bool NotifyColleagues<T>(string key, T message)
         {

@@ -12,18 +12,11 @@ namespace Cinch
     public enum CustomDialogIcons
     {
         None,
-        Information,
-        Question,
-        Exclamation,
-        Stop,
-        Warning
+        Question
     }
 
     public enum CustomDialogResults
     {
-        None,
-        OK,
-        Cancel,
         Yes,
         No
     }
