@@ -1,7 +1,6 @@
 namespace Infusion.DataObjects
 {
     using System.Collections.Generic;
-    using Infusion.CommonUtilities;
 
     /// <summary>The e-mail queue, the user-kept lookup lists and the custom fields.</summary>
     public partial interface IBusinessService
@@ -22,13 +21,10 @@ namespace Infusion.DataObjects
         List<DOLookupExternal> GetLookupExternals(string collectionType);
 
         /// <summary>Stores the description and sequence of each value of a lookup list.</summary>
-        void SaveLookupExternals(string collectionType, IList<DOLookupExternal> lookups);
+        void SaveLookupExternals(IList<DOLookupExternal> lookups);
 
         /// <summary>The custom fields with their values.</summary>
         List<DOCustomFieldValue> GetCustomFieldValues();
-
-        /// <summary>Adds a custom field with no value yet; a name in use already is refused (ValidationException).</summary>
-        DOCustomFieldValue AddCustomField(string name, CustomFieldType fieldType);
 
         /// <summary>Stores the values of the custom fields.</summary>
         void SaveCustomFieldValues(IList<DOCustomFieldValue> values);

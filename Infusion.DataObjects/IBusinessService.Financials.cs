@@ -14,8 +14,8 @@ namespace Infusion.DataObjects
         IList<DOFinAccountGLResult> GetJournalAccounts();
 
         /// <summary>
-        /// Posts the journal dated date: its lines with an amount, each on a known account, debits
-        /// equal to credits (else a ValidationException). Returns the journal's reference.
+        /// Posts the journal dated date: its lines with an amount, debits equal to credits (else a
+        /// ValidationException). Returns the journal's reference.
         /// </summary>
         string PostJournal(System.DateTime date, string description, IList<DOFinJournal> lines);
 

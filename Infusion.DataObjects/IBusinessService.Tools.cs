@@ -18,12 +18,12 @@ namespace Infusion.DataObjects
 
         List<DOSmsTemplate> GetSmsTemplates();
 
-        /// <summary>Stores the template (a new one gets its id); a ValidationException when it has no name or names an unknown field.</summary>
+        /// <summary>Stores the template (a new one gets its id).</summary>
         void SaveSmsTemplate(DOSmsTemplate template);
 
         List<DOStandardNote> GetStandardNotes();
 
-        /// <summary>Stores the note (a new one gets its id); a ValidationException when it has no title.</summary>
+        /// <summary>Stores the note (a new one gets its id).</summary>
         void SaveStandardNote(DOStandardNote note);
 
         DOSystemMailSettings GetMailSettings();
@@ -32,7 +32,6 @@ namespace Infusion.DataObjects
 
         int GetNextAuditNumber(AuditNumType numType);
 
-        /// <summary>Sets the next number; a ValidationException when it is not above the last number used.</summary>
         void SetNextAuditNumber(AuditNumType numType, int nextNumber);
     }
 }

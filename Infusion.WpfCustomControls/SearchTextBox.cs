@@ -1,27 +1,24 @@
 namespace Infusion.WpfCustomControls
 {
+    using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Input;
 
-    /// <summary>A box whose text narrows a list down as it is typed; Escape clears it.</summary>
+    /// <summary>A box whose text narrows a list down as it is typed: Search is raised at each change.</summary>
     public class SearchTextBox : TextBox
     {
-        public SearchTextBox()
+        public static readonly RoutedEvent SearchEvent = EventManager.RegisterRoutedEvent(
+            "Search", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SearchTextBox));
+
+        public event RoutedEventHandler Search
         {
-            MinWidth = 120;
-            ToolTip = "Search (Escape clears)";
+            add { AddHandler(SearchEvent, value); }
+            remove { RemoveHandler(SearchEvent, value); }
         }
 
-        protected override void OnKeyDown(KeyEventArgs e)
+        protected override void OnTextChanged(TextChangedEventArgs e)
         {
-            if (e.Key == Key.Escape && !string.IsNullOrEmpty(Text))
-            {
-                Clear();
-                e.Handled = true;
-                return;
-            }
-
-            base.OnKeyDown(e);
+            base.OnTextChanged(e);
+            RaiseEvent(new RoutedEventArgs(SearchEvent));
         }
     }
 }

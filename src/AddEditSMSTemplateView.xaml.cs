@@ -114,44 +114,6 @@ namespace Infusion.SyneLin
             e.Handled = true;
         }
 
-        /// <summary>
-        /// Walks up the visual tree from the element under the point until a container maps to a
-        /// data item. Returns null when nothing is hit or the walk reaches the list box itself.
-        /// </summary>
-        private static object GetObjectDataFromPoint(System.Windows.Controls.ListBox source, Point point)
-        {
-            System.Windows.UIElement element = source.InputHitTest(point)
-                as System.Windows.UIElement;
-
-            if (element != null)
-            {
-                object data = DependencyProperty.UnsetValue;
-
-                while (data == DependencyProperty.UnsetValue)
-                {
-                    data = source.ItemContainerGenerator.
-                        ItemFromContainer(element);
-
-                    if (data == DependencyProperty.UnsetValue)
-                    {
-                        element = VisualTreeHelper.GetParent(element)
-                            as System.Windows.UIElement;
-                    }
-
-                    if (element == source)
-                    {
-                        return null;
-                    }
-                }
-
-                if (data != DependencyProperty.UnsetValue)
-                {
-                    return data;
-                }
-            }
-
-            return null;
-        }
         #region TextBox 
         private void txtMessage_PreviewDragOver(object sender, DragEventArgs e)
         {

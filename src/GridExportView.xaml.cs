@@ -309,7 +309,7 @@ namespace Infusion.SyneLin
 
 
         public static readonly DependencyProperty ShowPrintProperty =
-            DependencyProperty.Register("ShowPrint", typeof(bool), typeof(GridExportView), new UIPropertyMetadata(true, IsShowPrintChanged));
+            DependencyProperty.Register("ShowPrint", typeof(object), typeof(GridExportView), new UIPropertyMetadata(true, IsShowPrintChanged));
 
         /// <summary>
         /// Notifies bindings of the separator, then updates the print item and separator

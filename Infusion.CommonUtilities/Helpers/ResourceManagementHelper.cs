@@ -1,6 +1,5 @@
 namespace Infusion.CommonUtilities.Helpers
 {
-    using System;
     using System.Runtime.InteropServices;
     using System.Text;
 
@@ -12,7 +11,7 @@ namespace Infusion.CommonUtilities.Helpers
         /// </summary>
         public static string GetUNCPath(string path)
         {
-            if (string.IsNullOrEmpty(path) || path.Length < 2 || path[1] != ':' || Environment.OSVersion.Platform != PlatformID.Win32NT)
+            if (string.IsNullOrEmpty(path) || path.Length < 2 || path[1] != ':')
             {
                 return path;
             }

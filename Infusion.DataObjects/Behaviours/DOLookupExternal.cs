@@ -8,8 +8,6 @@ namespace Infusion.DataObjects
 
         public int Id { get; set; }
 
-        public string CollectionType { get; set; }
-
         public string Description
         {
             get { return description; }

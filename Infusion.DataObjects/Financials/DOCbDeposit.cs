@@ -7,8 +7,6 @@ namespace Infusion.DataObjects.Financials
     {
         private bool isTagged;
 
-        public int ReceiptID { get; set; }
-
         public DateTime ReceiptDate { get; set; }
 
         public string Reference { get; set; }

@@ -46,5 +46,12 @@ namespace Infusion.DataObjects.Financials
         {
             get { return Debit.GetValueOrDefault() != 0 || Credit.GetValueOrDefault() != 0; }
         }
+
+        /// <summary>Puts a signed amount on its side: above zero as the debit, below zero as the credit.</summary>
+        public void SetAmount(double amount)
+        {
+            Debit = amount > 0 ? amount : (double?)null;
+            Credit = amount < 0 ? -amount : (double?)null;
+        }
     }
 }

@@ -71,9 +71,6 @@ namespace Infusion.DataObjects.Sales
         /// <summary>Volume of one unit, in cubic metres.</summary>
         public decimal Cubic { get; set; }
 
-        /// <summary>The standard note (RTF) that prints with the line.</summary>
-        public byte[] NoteRtf { get; set; }
-
         /// <summary>The quantity at the rate, less the discount.</summary>
         public override void Recalculate()
         {

@@ -33,7 +33,7 @@ namespace Infusion.ViewModels
 
         public SimpleCommand<object, object> DeleteCommand { get; private set; }
 
-        /// <summary>True while the queue loads, so that the boxes set by loading enable nothing.</summary>
+        /// <summary>True while the queue loads from the server; the view's tick boxes enable nothing meanwhile.</summary>
         public bool IsBusy
         {
             get { return isBusy; }
@@ -91,18 +91,6 @@ namespace Infusion.ViewModels
         private void Delete()
         {
             var tagged = Emails.Where(x => x.Tagged).ToList();
-            if (tagged.Count == 0)
-            {
-                _messageBoxService.ShowInformation("Tag the e-mails to delete first.");
-                DeleteEnabled = false;
-                return;
-            }
-
-            if (_messageBoxService.ShowYesNo(string.Format("Delete the {0} tagged e-mail(s) from the queue?", tagged.Count), CustomDialogIcons.Question) != CustomDialogResults.Yes)
-            {
-                return;
-            }
-
             Server.DeleteEmailQueue(tagged.Select(x => x.Id));
             foreach (DOEmailQueue email in tagged)
             {

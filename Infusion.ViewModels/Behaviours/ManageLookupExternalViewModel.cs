@@ -4,7 +4,6 @@ namespace Infusion.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using Cinch;
-    using Infusion.CommonUtilities.Exceptions;
     using Infusion.DataObjects;
     using MEFedMVVM.ViewModelLocator;
 
@@ -22,7 +21,7 @@ namespace Infusion.ViewModels
         public ManageLookupExternalViewModel()
         {
             DisplayName = "Lookup lists";
-            SaveCommand = new SimpleCommand<object, object>(x => Save());
+            SaveCommand = new SimpleCommand<object, object>(x => Server.SaveLookupExternals(Lookups));
             LookupCollectionTypes = Server.GetLookupCollectionTypes();
             LookupCollectionType = LookupCollectionTypes.FirstOrDefault();
         }
@@ -64,20 +63,6 @@ namespace Infusion.ViewModels
         /// <summary>Stores the list's descriptions (run as an edit of a cell ends).</summary>
         public SimpleCommand<object, object> SaveCommand { get; private set; }
 
-        private bool Save()
-        {
-            try
-            {
-                Server.SaveLookupExternals(LookupCollectionType, Lookups);
-                return true;
-            }
-            catch (ValidationException ex)
-            {
-                _messageBoxService.ShowError(ex.Message);
-                return false;
-            }
-        }
-
         /// <summary>
         /// A value of this list was dragged to a new place, which its Sequence now tells: the
         /// list is numbered 1, 2, … in that order, shown so and stored, the moved value selected.
@@ -98,10 +83,8 @@ namespace Infusion.ViewModels
             }
 
             Lookups = new ObservableCollection<DOLookupExternal>(ordered);
-            if (Save())
-            {
-                SelectedLookup = moved;
-            }
+            Server.SaveLookupExternals(Lookups);
+            SelectedLookup = moved;
         }
     }
 }

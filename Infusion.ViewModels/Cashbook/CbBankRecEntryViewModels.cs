@@ -108,7 +108,7 @@ namespace Infusion.ViewModels
         protected override void Save()
         {
             List<DOFinBankStatementTran> lines = StatementLinesSource
-                .Where(x => x.TransactionGLAccountID > 0 || x.Debit != 0 || x.Credit != 0 || x.HasChildren)
+                .Where(x => !IsBlank(x) || x.HasChildren)
                 .ToList();
             string what = IsPayment ? "payment" : "receipt";
             string error = null;
@@ -169,9 +169,7 @@ namespace Infusion.ViewModels
         private bool IsComplete(DOFinBankStatementTran line)
         {
             bool childrenComplete, childrenBalance;
-            return line.HasChildren
-                ? IsParentValid(line, out childrenComplete, out childrenBalance)
-                : line.TransactionGLAccountID > 0 && line.TaxGroupID > 0 && (line.Debit > 0 ^ line.Credit > 0);
+            return line.HasChildren ? IsParentValid(line, out childrenComplete, out childrenBalance) : IsCoded(line);
         }
     }
 

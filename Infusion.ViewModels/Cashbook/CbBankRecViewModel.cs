@@ -18,7 +18,7 @@ namespace Infusion.ViewModels
     public class CbBankRecViewModel : InfViewModelBase
     {
         /// <summary>The icon of a posted line, which may not be edited.</summary>
-        public const string PostedImage = "pack://application:,,,/Infusion.SyneLin;component/Resources/Images/Cashbook/Posted.png";
+        private const string PostedImage = "pack://application:,,,/Infusion.SyneLin;component/Resources/Images/Cashbook/Posted.png";
 
         private readonly List<int> deletedLineIDs = new List<int>();
         private List<DOFinBankStatementTran> loadedLines = new List<DOFinBankStatementTran>();
@@ -104,7 +104,7 @@ namespace Infusion.ViewModels
         public ObservableCollection<DOFinBankStatementTran> StatementLinesSource
         {
             get { return statementLinesSource; }
-            protected set
+            private set
             {
                 statementLinesSource = value;
                 NotifyPropertyChanged("StatementLinesSource");
@@ -241,10 +241,9 @@ namespace Infusion.ViewModels
         {
             bool creditSide = parent.Credit > parent.Debit;
             List<DOFinBankStatementTran> parts = (parent.Children ?? Enumerable.Empty<DOFinBankStatementTran>())
-                .Where(x => x.TransactionGLAccountID > 0 || x.Debit != 0 || x.Credit != 0)
+                .Where(x => !IsBlank(x))
                 .ToList();
-            childrenComplete = parts.All(x => x.TransactionGLAccountID > 0 && x.TaxGroupID > 0
-                && (creditSide ? x.Credit > 0 && x.Debit == 0 : x.Debit > 0 && x.Credit == 0));
+            childrenComplete = parts.All(x => IsCoded(x) && (creditSide ? x.Credit > 0 : x.Debit > 0));
             double total = parts.Sum(x => creditSide ? x.Credit : x.Debit);
             childrenBalance = parts.Count > 0 && Math.Abs(total - (creditSide ? parent.Credit : parent.Debit)) < 0.005;
             parent.IsValid = childrenComplete && childrenBalance;
@@ -267,6 +266,19 @@ namespace Infusion.ViewModels
 
             decimal amount = (decimal)Math.Abs(tran.Debit - tran.Credit);
             return Math.Round(amount * taxGroup.Rate / (100 + taxGroup.Rate), 2, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>Whether the line has nothing on it yet: no account and no amount.</summary>
+        internal static bool IsBlank(DOFinBankStatementTran line)
+        {
+            return line.TransactionGLAccountID <= 0 && line.Debit == 0 && line.Credit == 0;
+        }
+
+        /// <summary>Whether the line has an account, a tax group and one amount, more than zero.</summary>
+        protected static bool IsCoded(DOFinBankStatementTran line)
+        {
+            return line.TransactionGLAccountID > 0 && line.TaxGroupID > 0
+                && (line.Debit > 0 && line.Credit == 0 || line.Credit > 0 && line.Debit == 0);
         }
 
         /// <summary>Loads the selected bank account's lines dated up to EndDate (all with ShowAll).</summary>
@@ -306,7 +318,7 @@ namespace Infusion.ViewModels
         }
 
         /// <summary>A new blank line of the selected bank account, with an id of its own until it is saved.</summary>
-        protected internal DOFinBankStatementTran CreateLine(DateTime date)
+        protected DOFinBankStatementTran CreateLine(DateTime date)
         {
             return new DOFinBankStatementTran
             {
@@ -314,6 +326,15 @@ namespace Infusion.ViewModels
                 BankAccountID = BankAccount == null ? 0 : BankAccount.BankAccountID,
                 TransactionDate = date
             };
+        }
+
+        /// <summary>A new blank part of the split line, on its date and for its payee.</summary>
+        internal DOFinBankStatementTran CreateChildLine(DOFinBankStatementTran parent)
+        {
+            DOFinBankStatementTran child = CreateLine(parent.TransactionDate);
+            child.ParentStatementTranID = parent.BankStatementTranID;
+            child.Payee = parent.Payee;
+            return child;
         }
 
         /// <summary>Adds the line at the end, selects it and asks the view to put it into edit.</summary>
@@ -338,15 +359,12 @@ namespace Infusion.ViewModels
                 return;
             }
 
-            DOFinBankStatementTran child = CreateLine(parent.TransactionDate);
-            child.ParentStatementTranID = parent.BankStatementTranID;
-            child.Payee = parent.Payee;
             if (parent.Children == null)
             {
                 parent.Children = new ObservableCollection<DOFinBankStatementTran>();
             }
 
-            parent.Children.Add(child);
+            parent.Children.Add(CreateChildLine(parent));
             parent.HasChildren = true;
         }
 

@@ -50,7 +50,6 @@ namespace Infusion.ViewModels
             }
 
             bool creditSide = Line.Credit > Line.Debit;
-            owner.SelectedStatementLine = Line;
             foreach (double amount in new[] { SplitAmount, LineAmount - SplitAmount }.Where(x => x > 0.005))
             {
                 owner.AddChildLineCommand.Execute(null);
@@ -141,9 +140,7 @@ namespace Infusion.ViewModels
 
         private DOFinBankStatementTran WholeLine(DOFinBankStatementTran line)
         {
-            DOFinBankStatementTran part = owner.CreateLine(line.TransactionDate);
-            part.ParentStatementTranID = line.BankStatementTranID;
-            part.Payee = line.Payee;
+            DOFinBankStatementTran part = owner.CreateChildLine(line);
             part.TransactionGLAccountID = line.TransactionGLAccountID;
             part.TransactionGLAccount = line.TransactionGLAccount;
             part.AccountCode = line.AccountCode;
@@ -162,9 +159,7 @@ namespace Infusion.ViewModels
 
         private void NewLine()
         {
-            DOFinBankStatementTran part = owner.CreateLine(Line.TransactionDate);
-            part.ParentStatementTranID = Line.BankStatementTranID;
-            part.Payee = Line.Payee;
+            DOFinBankStatementTran part = owner.CreateChildLine(Line);
             part.Debit = creditSide ? 0 : System.Math.Max(Remaining, 0);
             part.Credit = creditSide ? System.Math.Max(Remaining, 0) : 0;
             AddDetailLine(part);
@@ -192,7 +187,7 @@ namespace Infusion.ViewModels
 
         private void Ok()
         {
-            List<DOFinBankStatementTran> parts = Lines.Where(x => x.TransactionGLAccountID > 0 || x.Debit != 0 || x.Credit != 0).ToList();
+            List<DOFinBankStatementTran> parts = Lines.Where(x => !CbBankRecViewModel.IsBlank(x)).ToList();
             DOFinBankStatementTran check = Line.Copy();
             check.Children = new ObservableCollection<DOFinBankStatementTran>(parts);
             bool childrenComplete, childrenBalance;
@@ -224,6 +219,7 @@ namespace Infusion.ViewModels
     /// <summary>A funds transfer to or from a bank account in another currency: its amount in each currency.</summary>
     public class CbBankRecFundsTransferViewModel : InfViewModelBase
     {
+        private readonly DOFinBankStatementTran line;
         private double amount;
         private double foreignAmount;
 
@@ -231,7 +227,7 @@ namespace Infusion.ViewModels
         {
             BankAccount = bankAccount;
             OtherBankAccount = otherBankAccount;
-            Line = line;
+            this.line = line;
             DisplayName = "Funds transfer";
             amount = line.Credit > line.Debit ? line.Credit : line.Debit;
             foreignAmount = line.ForeignAmount;
@@ -241,8 +237,6 @@ namespace Infusion.ViewModels
         public DOFinBankAccount BankAccount { get; private set; }
 
         public DOFinBankAccount OtherBankAccount { get; private set; }
-
-        public DOFinBankStatementTran Line { get; private set; }
 
         /// <summary>The amount in this bank account's currency.</summary>
         public double Amount
@@ -284,16 +278,16 @@ namespace Infusion.ViewModels
                 return;
             }
 
-            if (Line.Credit > Line.Debit)
+            if (line.Credit > line.Debit)
             {
-                Line.Credit = Amount;
+                line.Credit = Amount;
             }
             else
             {
-                Line.Debit = Amount;
+                line.Debit = Amount;
             }
 
-            Line.ForeignAmount = ForeignAmount;
+            line.ForeignAmount = ForeignAmount;
             CloseActivePopUpCommand.Execute(true);
         }
     }

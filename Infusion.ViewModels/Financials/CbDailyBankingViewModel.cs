@@ -19,7 +19,6 @@ namespace Infusion.ViewModels
             DisplayName = "Daily Banking";
             Deposits = new ObservableCollection<DOCbDeposit>(Server.GetDepositsToBank());
             CheckBoxMouseUpCommand = new SimpleCommand<object, object>(x => RecalculateTagged());
-            RecalculateTagged();
         }
 
         public ObservableCollection<DOCbDeposit> Deposits { get; private set; }

@@ -116,7 +116,7 @@ namespace Infusion.ViewModels
 
         private void NewJournal(bool editAccount)
         {
-            var line = new DOFinJournal { Sequence = JournalLines.Count == 0 ? 1 : Math.Floor(JournalLines.Max(x => x.Sequence)) + 1 };
+            var line = new DOFinJournal { Sequence = JournalLines.Count == 0 ? 1 : JournalLines.Max(x => x.Sequence) + 1 };
             JournalLines.Add(line);
             SelectedJournalLine = line;
             if (editAccount)

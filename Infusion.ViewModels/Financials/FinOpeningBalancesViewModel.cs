@@ -67,8 +67,7 @@ namespace Infusion.ViewModels
             }
 
             double movement = Math.Round(line.Debit.GetValueOrDefault() - line.Credit.GetValueOrDefault() + newBalance - oldBalance, 2);
-            line.Debit = movement > 0 ? movement : (double?)null;
-            line.Credit = movement < 0 ? -movement : (double?)null;
+            line.SetAmount(movement);
             if (movement == 0)
             {
                 JournalLines.Remove(line);

@@ -48,7 +48,6 @@ namespace Infusion.ViewModels.FixedAssetModule
 
         private void Initialise()
         {
-            DisplayName = CurrentViewMode == ViewMode.AddMode ? "New Asset" : Asset.AssetCode;
             AssetTypes = Server.GetFixedAssetTypes();
             AssetLocations = Server.GetFixedAssetLocations();
             SaveCommand = new SimpleCommand<object, object>(x => Save());
@@ -57,15 +56,9 @@ namespace Infusion.ViewModels.FixedAssetModule
 
         private void Save()
         {
-            if (string.IsNullOrWhiteSpace(Asset.AssetCode) || string.IsNullOrWhiteSpace(Asset.Description))
+            if (string.IsNullOrWhiteSpace(Asset.AssetCode) || string.IsNullOrWhiteSpace(Asset.Description) || Asset.FixedAssetTypeID == 0 || Asset.FixedAssetLocationID == 0)
             {
-                _messageBoxService.ShowInformation("Please enter the asset's code and description.");
-                return;
-            }
-
-            if (Asset.FixedAssetTypeID == 0 || Asset.FixedAssetLocationID == 0)
-            {
-                _messageBoxService.ShowInformation("Please choose the asset's type and location.");
+                _messageBoxService.ShowInformation("Please enter the asset's code, description, type and location.");
                 return;
             }
 

@@ -82,8 +82,9 @@ namespace Infusion.ViewModels.FixedAssetModule
         /// </summary>
         protected void Reorder(IDOSequence moved)
         {
-            T item = moved as T;
-            if (item == null || Find(TopLevel, IdOf(item)) != item)
+            // Every open tree of this kind hears the message; only the one holding the item acts.
+            T item = (T)moved;
+            if (Find(TopLevel, IdOf(item)) != item)
             {
                 return;
             }
@@ -113,7 +114,7 @@ namespace Infusion.ViewModels.FixedAssetModule
         /// <summary>Saves the order of the rows (this tree's, renumbered by the view) and reloads.</summary>
         protected void Resequence(List<T> rows)
         {
-            if (rows.Count == 0 || Find(TopLevel, IdOf(rows[0])) != rows[0])
+            if (Find(TopLevel, IdOf(rows[0])) != rows[0])
             {
                 return;
             }

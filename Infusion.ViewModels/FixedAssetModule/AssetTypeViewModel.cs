@@ -11,7 +11,7 @@ namespace Infusion.ViewModels.FixedAssetModule
     public class AssetTypeViewModel : AssetTreeViewModel<DOFixedAssetType>
     {
         /// <summary>The view's own message for a top-level type without all its GL accounts.</summary>
-        public const string TopLevelMessage = "An Asset Type must have all Account GL Codes completed to be a top level Asset Type.";
+        private const string TopLevelMessage = "An Asset Type must have all Account GL Codes completed to be a top level Asset Type.";
 
         public AssetTypeViewModel()
             : base("FixedAsset.AssetTypesExpand", "An Asset Type cannot be placed under itself or one of its own sub-types.")

@@ -15,7 +15,6 @@ namespace Infusion.ViewModels.FixedAssetModule
         public MissingAssetRecViewModel()
         {
             DisplayName = "Missing Assets";
-            MissingAssets = new ObservableCollection<DOFixedAssetRecLine>();
             ConfirmCommand = new SimpleCommand<object, object>(x => OnCloseActivePopUp(true));
         }
 

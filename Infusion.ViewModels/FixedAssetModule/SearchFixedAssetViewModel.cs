@@ -89,7 +89,7 @@ namespace Infusion.ViewModels.FixedAssetModule
         /// Reloads the results. The view keeps the scroll position (SetVerticalScrollFixedAsset)
         /// and puts it back when the grid is enabled again after the reload (ScrollFixedAsset).
         /// </summary>
-        public void Refresh()
+        private void Refresh()
         {
             Mediator.Instance.NotifyColleagues<bool>("SetVerticalScrollFixedAsset", true);
             Mediator.Instance.NotifyColleagues<bool>("ScrollFixedAsset", true);

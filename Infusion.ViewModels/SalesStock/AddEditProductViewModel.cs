@@ -83,7 +83,7 @@ namespace Infusion.ViewModels
             recalculating = true;
             try
             {
-                level.Recalculate(PricingMethods.SingleOrDefault(x => x.ProductPricingMethodID == level.PricingMethodID), LatestPurchaseCost + LatestShippingCost);
+                level.Recalculate(MethodOf(level), LatestPurchaseCost + LatestShippingCost);
             }
             finally
             {
@@ -99,6 +99,11 @@ namespace Infusion.ViewModels
                 level.LastEditedField = null;
                 RecalculatePricingLevel(level);
             }
+        }
+
+        private DOProductPricingMethod MethodOf(DOProductPricingLevel level)
+        {
+            return PricingMethods.SingleOrDefault(x => x.ProductPricingMethodID == level.PricingMethodID);
         }
 
         private void LoadProduct()
@@ -117,7 +122,7 @@ namespace Infusion.ViewModels
 
             foreach (DOProductPricingLevel level in Server.GetProductPricingLevels(SelectedProduct.ProductCode))
             {
-                level.SetReadOnlyPriceLevelProps(PricingMethods.SingleOrDefault(x => x.ProductPricingMethodID == level.PricingMethodID));
+                level.SetReadOnlyPriceLevelProps(MethodOf(level));
                 level.SetReadOnlyBasedOnUseDefault();
                 level.PropertyChanged += Level_PropertyChanged;
                 PricingLevels.Add(level);

@@ -1,6 +1,5 @@
 namespace Infusion.ViewModels
 {
-    using Cinch;
     using MEFedMVVM.ViewModelLocator;
 
     /// <summary>Entry of a manual sale of products over the counter (ManualSaleProductsView).</summary>
@@ -10,9 +9,6 @@ namespace Infusion.ViewModels
         public ManualSaleProductsViewModel()
         {
             DisplayName = "Manual sale";
-            SelectProductPricingCommand = new SimpleCommand<object, object>(x => SelectProductPricing());
         }
-
-        public SimpleCommand<object, object> SelectProductPricingCommand { get; private set; }
     }
 }

@@ -8,7 +8,6 @@ namespace Infusion.ViewModels
     using System.Globalization;
     using System.Linq;
     using Cinch;
-    using Infusion.DataObjects;
     using Infusion.DataObjects.Financials;
     using Infusion.DataObjects.Products;
     using Infusion.DataObjects.Sales;
@@ -190,20 +189,17 @@ namespace Infusion.ViewModels
             EnsureEntryLine();
         }
 
-        /// <summary>The note goes with the current line, its title as description; a blank line becomes a note line.</summary>
+        /// <summary>The note's title becomes the current line's description; a blank line becomes a note line.</summary>
         private void StandardNoteLookup()
         {
-            List<DOStandardNote> notes = Server.GetStandardNotes();
-            DOPickListItem picked = Pick("Standard notes", notes.Select(x => new DOPickListItem(x.NoteId.ToString(CultureInfo.InvariantCulture), x.Title, 0)).ToList());
+            DOPickListItem picked = Pick("Standard notes", Server.GetStandardNotes().Select(x => new DOPickListItem(x.NoteId.ToString(CultureInfo.InvariantCulture), x.Title, 0)).ToList());
             if (picked == null)
             {
                 return;
             }
 
-            DOStandardNote note = notes.Single(x => x.NoteId.ToString(CultureInfo.InvariantCulture) == picked.Code);
             DOSalesLine line = CurrentLine;
-            line.Description = note.Title;
-            line.NoteRtf = note.NoteRtf;
+            line.Description = picked.Description;
             if (string.IsNullOrEmpty(line.Code))
             {
                 line.LineType = SalesLineType.Note;

@@ -6,6 +6,7 @@ namespace Infusion.ViewModels
     using System.Collections.Specialized;
     using System.ComponentModel;
     using System.Linq;
+    using Cinch;
     using Infusion.DataObjects.Products;
 
     /// <summary>
@@ -28,6 +29,7 @@ namespace Infusion.ViewModels
             Lines = new ObservableCollection<DOStockTransactionLine>();
             Lines.CollectionChanged += Lines_CollectionChanged;
             Lines.Add(new DOStockTransactionLine());
+            SelectProductPricingCommand = new SimpleCommand<object, object>(x => SelectProductPricing());
         }
 
         public ObservableCollection<DOStockTransactionLine> Lines { get; private set; }
@@ -72,6 +74,9 @@ namespace Infusion.ViewModels
             }
         }
 
+        /// <summary>F8 in the Rate column (transfer, write-off and manual sale): picks a price for the selected line.</summary>
+        public SimpleCommand<object, object> SelectProductPricingCommand { get; private set; }
+
         /// <summary>Adds a blank entry line when the selected line is the last one and holds a product.</summary>
         public void CheckIfLastLine()
         {
@@ -91,16 +96,17 @@ namespace Infusion.ViewModels
         }
 
         /// <summary>Picks one of the selected line's product prices (SelectProductPricingView) as its rate.</summary>
-        protected void SelectProductPricing()
+        private void SelectProductPricing()
         {
             DOStockTransactionLine line = SelectedTransactionLine;
-            if (line == null || FindProduct(line.ProductCode) == null)
+            DOProduct product = line == null ? null : FindProduct(line.ProductCode);
+            if (product == null)
             {
                 _messageBoxService.ShowInformation("Please select a line with a product first.");
                 return;
             }
 
-            var pricing = new SelectProductPricingViewModel(line.ProductCode, Server.GetProductPricingLevels(line.ProductCode));
+            var pricing = new SelectProductPricingViewModel(product.ProductCode, Server.GetProductPricingLevels(product.ProductCode));
             if (_uiVisualizerService.ShowDialog("Products.SelectProductPricingView", pricing) == true && pricing.SelectedPrice != null)
             {
                 line.Rate = pricing.SelectedPrice.Price;

@@ -1,6 +1,5 @@
 namespace Infusion.ViewModels
 {
-    using Cinch;
     using MEFedMVVM.ViewModelLocator;
 
     /// <summary>Entry of a transfer of products between locations (TransferProductsView).</summary>
@@ -10,9 +9,6 @@ namespace Infusion.ViewModels
         public TransferProductsViewModel()
         {
             DisplayName = "Transfer products";
-            SelectProductPricingCommand = new SimpleCommand<object, object>(x => SelectProductPricing());
         }
-
-        public SimpleCommand<object, object> SelectProductPricingCommand { get; private set; }
     }
 }

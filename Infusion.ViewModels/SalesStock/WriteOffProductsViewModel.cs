@@ -1,6 +1,5 @@
 namespace Infusion.ViewModels
 {
-    using Cinch;
     using MEFedMVVM.ViewModelLocator;
 
     /// <summary>Entry of a write-off of damaged or lost products (WriteOffProductsView).</summary>
@@ -10,9 +9,6 @@ namespace Infusion.ViewModels
         public WriteOffProductsViewModel()
         {
             DisplayName = "Write off products";
-            SelectProductPricingCommand = new SimpleCommand<object, object>(x => SelectProductPricing());
         }
-
-        public SimpleCommand<object, object> SelectProductPricingCommand { get; private set; }
     }
 }

@@ -4,7 +4,6 @@ namespace Infusion.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using Cinch;
-    using Infusion.CommonUtilities.Exceptions;
     using Infusion.DataObjects;
     using MEFedMVVM.ViewModelLocator;
 
@@ -21,7 +20,7 @@ namespace Infusion.ViewModels
             Templates = new ObservableCollection<DOSmsTemplate>(Server.GetSmsTemplates());
             SelectedTemplate = Templates.FirstOrDefault();
             NewTemplateCommand = new SimpleCommand<object, object>(x => NewTemplate());
-            SaveTemplateCommand = new SimpleCommand<object, object>(x => SelectedTemplate != null, x => SaveTemplate());
+            SaveTemplateCommand = new SimpleCommand<object, object>(x => SelectedTemplate != null, x => Server.SaveSmsTemplate(SelectedTemplate));
         }
 
         /// <summary>The merge fields, dragged or double-clicked into the message.</summary>
@@ -48,18 +47,6 @@ namespace Infusion.ViewModels
             var template = new DOSmsTemplate { Name = "New template", Message = string.Empty };
             Templates.Add(template);
             SelectedTemplate = template;
-        }
-
-        private void SaveTemplate()
-        {
-            try
-            {
-                Server.SaveSmsTemplate(SelectedTemplate);
-            }
-            catch (GlobalException ex)
-            {
-                _messageBoxService.ShowError(ex.Message);
-            }
         }
     }
 }

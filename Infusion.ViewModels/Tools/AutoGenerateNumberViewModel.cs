@@ -2,7 +2,6 @@ namespace Infusion.ViewModels
 {
     using Cinch;
     using Infusion.CommonUtilities;
-    using Infusion.CommonUtilities.Exceptions;
     using MEFedMVVM.ViewModelLocator;
 
     /// <summary>The next number of one auto-number sequence, set by the user.</summary>
@@ -62,15 +61,8 @@ namespace Infusion.ViewModels
                 return;
             }
 
-            try
-            {
-                Server.SetNextAuditNumber(AutoNumType, NextNumber);
-                savedNumber = NextNumber;
-            }
-            catch (GlobalException ex)
-            {
-                _messageBoxService.ShowError(ex.Message);
-            }
+            Server.SetNextAuditNumber(AutoNumType, NextNumber);
+            savedNumber = NextNumber;
         }
     }
 }

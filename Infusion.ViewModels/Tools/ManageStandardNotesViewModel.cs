@@ -3,7 +3,6 @@ namespace Infusion.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using Cinch;
-    using Infusion.CommonUtilities.Exceptions;
     using Infusion.DataObjects;
     using MEFedMVVM.ViewModelLocator;
 
@@ -19,7 +18,7 @@ namespace Infusion.ViewModels
             Notes = new ObservableCollection<DOStandardNote>(Server.GetStandardNotes());
             SelectedNote = Notes.FirstOrDefault();
             NewNoteCommand = new SimpleCommand<object, object>(x => NewNote());
-            SaveNoteCommand = new SimpleCommand<object, object>(x => SelectedNote != null, x => SaveNote());
+            SaveNoteCommand = new SimpleCommand<object, object>(x => SelectedNote != null, x => Server.SaveStandardNote(SelectedNote));
         }
 
         public ObservableCollection<DOStandardNote> Notes { get; private set; }
@@ -43,18 +42,6 @@ namespace Infusion.ViewModels
             var note = new DOStandardNote { Title = "New note" };
             Notes.Add(note);
             SelectedNote = note;
-        }
-
-        private void SaveNote()
-        {
-            try
-            {
-                Server.SaveStandardNote(SelectedNote);
-            }
-            catch (GlobalException ex)
-            {
-                _messageBoxService.ShowError(ex.Message);
-            }
         }
     }
 }

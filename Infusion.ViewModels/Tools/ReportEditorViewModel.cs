@@ -2,7 +2,6 @@ namespace Infusion.ViewModels
 {
     using System.IO;
     using Cinch;
-    using Infusion.CommonUtilities.Exceptions;
     using Infusion.DataObjects.Reporting;
     using MEFedMVVM.ViewModelLocator;
 
@@ -24,8 +23,7 @@ namespace Infusion.ViewModels
             set
             {
                 report = value;
-                DisplayName = value.Name;
-                ReportMS = new MemoryStream(value.Layout ?? new byte[0]);
+                ReportMS = new MemoryStream(value.Layout);
             }
         }
 
@@ -39,15 +37,8 @@ namespace Infusion.ViewModels
         {
             // ToArray reads the whole stream, closed or not.
             byte[] layout = ReportMS.ToArray();
-            try
-            {
-                Server.SaveReportLayout(Report.ReportId, layout);
-                Report.Layout = layout;
-            }
-            catch (GlobalException ex)
-            {
-                _messageBoxService.ShowError(ex.Message);
-            }
+            Server.SaveReportLayout(Report.ReportId, layout);
+            Report.Layout = layout;
         }
     }
 }

@@ -9,14 +9,14 @@ namespace Infusion.SyneLin.Helpers
     {
         /// <summary>
         /// Prints the element as it shows on screen, scaled down to fit the page when it is larger,
-        /// after the user confirms the print dialog; false when the user cancels.
+        /// after the user confirms the print dialog.
         /// </summary>
-        public static bool PrintScreen(FrameworkElement element)
+        public static void PrintScreen(FrameworkElement element)
         {
             var dialog = new PrintDialog();
-            if (dialog.ShowDialog() != true || element.ActualWidth <= 0 || element.ActualHeight <= 0)
+            if (dialog.ShowDialog() != true)
             {
-                return false;
+                return;
             }
 
             double scale = Math.Min(1, Math.Min(dialog.PrintableAreaWidth / element.ActualWidth, dialog.PrintableAreaHeight / element.ActualHeight));
@@ -30,7 +30,6 @@ namespace Infusion.SyneLin.Helpers
             page.Measure(size);
             page.Arrange(new Rect(size));
             dialog.PrintVisual(page, "Infusion");
-            return true;
         }
     }
 }

@@ -12,15 +12,14 @@ namespace Infusion.SyneLin.ValueConverters
     {
         private const uint FileAttributeNormal = 0x80;
         private const uint ShgfiIcon = 0x100;
-        private const uint ShgfiLargeIcon = 0x0;
         private const uint ShgfiSmallIcon = 0x1;
         private const uint ShgfiUseFileAttributes = 0x10;
 
-        /// <summary>The icon at the size asked (16 takes the small shell icon, larger sizes the large one); null when the shell has none.</summary>
+        /// <summary>The small shell icon, at the size asked; null when the shell has none.</summary>
         public ImageSource GetImage(string fileName, int size)
         {
             var info = new ShFileInfo();
-            uint flags = ShgfiIcon | ShgfiUseFileAttributes | (size <= 16 ? ShgfiSmallIcon : ShgfiLargeIcon);
+            uint flags = ShgfiIcon | ShgfiUseFileAttributes | ShgfiSmallIcon;
             if (SHGetFileInfo(fileName, FileAttributeNormal, ref info, (uint)Marshal.SizeOf(info), flags) == IntPtr.Zero || info.hIcon == IntPtr.Zero)
             {
                 return null;

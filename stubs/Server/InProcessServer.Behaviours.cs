@@ -9,14 +9,17 @@ namespace BusinessServer
     using Infusion.CommonUtilities.Exceptions;
     using Infusion.DataObjects;
 
-    /// <summary>The e-mail queue, the user-kept lookup lists and the custom fields, kept in Data/Behaviours.xml's rows.</summary>
+    /// <summary>
+    /// The e-mail queue, the user-kept lookup lists and the custom fields, kept in Data/Behaviours.xml's
+    /// rows; and the rows of the tools' and behaviours' data files, which keep what is saved into them.
+    /// </summary>
     public partial class InProcessServer
     {
-        private List<XElement> behaviourData;
+        private readonly Dictionary<string, List<XElement>> keptRows = new Dictionary<string, List<XElement>>();
 
         public List<DOEmailQueue> GetEmailQueue()
         {
-            return BehaviourRows("Email")
+            return KeptRows("Behaviours", "Email")
                 .Select(x => new DOEmailQueue
                 {
                     Id = (int)x.Attribute("Id"),
@@ -34,8 +37,7 @@ namespace BusinessServer
             for (int i = 0; i < emails.Count; i++)
             {
                 callBack.ReportProgress(string.Format("Saving e-mail {0} of {1}", i + 1, emails.Count));
-                XElement row = BehaviourRow("Email", emails[i].Id);
-                row.SetAttributeValue("Send", emails[i].Send);
+                KeptRow("Behaviours", "Email", emails[i].Id).SetAttributeValue("Send", emails[i].Send);
             }
         }
 
@@ -43,24 +45,22 @@ namespace BusinessServer
         {
             foreach (int id in emailIds)
             {
-                XElement row = BehaviourRow("Email", id);
-                behaviourData.Remove(row);
+                keptRows["Behaviours"].Remove(KeptRow("Behaviours", "Email", id));
             }
         }
 
         public List<string> GetLookupCollectionTypes()
         {
-            return BehaviourRows("Lookup").Select(x => (string)x.Attribute("CollectionType")).Distinct().OrderBy(x => x).ToList();
+            return KeptRows("Behaviours", "Lookup").Select(x => (string)x.Attribute("CollectionType")).Distinct().OrderBy(x => x).ToList();
         }
 
         public List<DOLookupExternal> GetLookupExternals(string collectionType)
         {
-            return BehaviourRows("Lookup")
+            return KeptRows("Behaviours", "Lookup")
                 .Where(x => (string)x.Attribute("CollectionType") == collectionType)
                 .Select(x => new DOLookupExternal
                 {
                     Id = (int)x.Attribute("Id"),
-                    CollectionType = collectionType,
                     Description = (string)x.Attribute("Description"),
                     Sequence = (double)x.Attribute("Sequence")
                 })
@@ -68,51 +68,19 @@ namespace BusinessServer
                 .ToList();
         }
 
-        public void SaveLookupExternals(string collectionType, IList<DOLookupExternal> lookups)
+        public void SaveLookupExternals(IList<DOLookupExternal> lookups)
         {
-            if (lookups.Any(x => string.IsNullOrWhiteSpace(x.Description)))
-            {
-                throw new ValidationException("Each value of the list needs a description.");
-            }
-
             foreach (DOLookupExternal lookup in lookups)
             {
-                XElement row = BehaviourRow("Lookup", lookup.Id);
-                if ((string)row.Attribute("CollectionType") != collectionType)
-                {
-                    throw new ValidationException(string.Format("'{0}' is not a value of the list {1}.", lookup.Description, collectionType));
-                }
-
-                row.SetAttributeValue("Description", lookup.Description.Trim());
+                XElement row = KeptRow("Behaviours", "Lookup", lookup.Id);
+                row.SetAttributeValue("Description", lookup.Description);
                 row.SetAttributeValue("Sequence", lookup.Sequence);
             }
         }
 
         public List<DOCustomFieldValue> GetCustomFieldValues()
         {
-            return BehaviourRows("CustomField").Select(ToCustomFieldValue).OrderBy(x => x.CustomField.Name).ToList();
-        }
-
-        public DOCustomFieldValue AddCustomField(string name, CustomFieldType fieldType)
-        {
-            if (string.IsNullOrWhiteSpace(name))
-            {
-                throw new ValidationException("A custom field needs a name.");
-            }
-
-            if (BehaviourRows("CustomField").Any(x => string.Equals((string)x.Attribute("Name"), name.Trim(), StringComparison.OrdinalIgnoreCase)))
-            {
-                throw new ValidationException(string.Format("There is a custom field named '{0}' already.", name.Trim()));
-            }
-
-            var row = new XElement(
-                "CustomField",
-                new XAttribute("Id", BehaviourRows("CustomField").Select(x => (int)x.Attribute("Id")).DefaultIfEmpty().Max() + 1),
-                new XAttribute("Name", name.Trim()),
-                new XAttribute("FieldType", fieldType),
-                new XAttribute("Value", string.Empty));
-            behaviourData.Add(row);
-            return ToCustomFieldValue(row);
+            return KeptRows("Behaviours", "CustomField").Select(ToCustomFieldValue).OrderBy(x => x.CustomField.Name).ToList();
         }
 
         public void SaveCustomFieldValues(IList<DOCustomFieldValue> values)
@@ -137,7 +105,7 @@ namespace BusinessServer
                         break;
                 }
 
-                BehaviourRow("CustomField", value.CustomField.Id).SetAttributeValue("Value", stored);
+                KeptRow("Behaviours", "CustomField", value.CustomField.Id).SetAttributeValue("Value", stored);
             }
         }
 
@@ -176,22 +144,39 @@ namespace BusinessServer
             return value;
         }
 
-        private IEnumerable<XElement> BehaviourRows(string kind)
+        /// <summary>The rows of one kind in Data/{file}.xml, which is loaded once and kept for the run.</summary>
+        private List<XElement> KeptRows(string file, string kind)
         {
-            if (behaviourData == null)
+            List<XElement> rows;
+            if (!keptRows.TryGetValue(file, out rows))
             {
-                behaviourData = LoadRows("Behaviours").ToList();
+                rows = LoadRows(file).ToList();
+                keptRows.Add(file, rows);
             }
 
-            return behaviourData.Where(x => x.Name == kind).ToList();
+            return rows.Where(x => x.Name == kind).ToList();
         }
 
-        private XElement BehaviourRow(string kind, int id)
+        private XElement KeptRow(string file, string kind, int id)
         {
-            XElement row = BehaviourRows(kind).FirstOrDefault(x => (int)x.Attribute("Id") == id);
+            XElement row = KeptRows(file, kind).FirstOrDefault(x => (int)x.Attribute("Id") == id);
             if (row == null)
             {
                 throw new ValidationException(string.Format("The record {0} no longer exists.", id));
+            }
+
+            return row;
+        }
+
+        /// <summary>The row of the id; for an id of no row (a record not saved before), a new row with the next id.</summary>
+        private XElement SavedRow(string file, string kind, int id)
+        {
+            List<XElement> rows = KeptRows(file, kind);
+            XElement row = rows.FirstOrDefault(x => (int)x.Attribute("Id") == id);
+            if (row == null)
+            {
+                row = new XElement(kind, new XAttribute("Id", rows.Select(x => (int)x.Attribute("Id")).DefaultIfEmpty().Max() + 1));
+                keptRows[file].Add(row);
             }
 
             return row;

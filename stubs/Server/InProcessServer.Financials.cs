@@ -24,9 +24,8 @@ namespace BusinessServer
         public IList<DOCbDeposit> GetDepositsToBank()
         {
             LoadFinancials();
-            return deposits.OrderBy(x => x.ReceiptDate).ThenBy(x => x.ReceiptID).Select(x => new DOCbDeposit
+            return deposits.OrderBy(x => x.ReceiptDate).Select(x => new DOCbDeposit
             {
-                ReceiptID = x.ReceiptID,
                 ReceiptDate = x.ReceiptDate,
                 Reference = x.Reference,
                 Payer = x.Payer,
@@ -50,13 +49,7 @@ namespace BusinessServer
                 throw new ValidationException("The journal has no line with an amount.");
             }
 
-            DOFinJournal uncoded = posted.FirstOrDefault(x => finAccounts.All(a => a.AccountID != x.AccountID));
-            if (uncoded != null)
-            {
-                throw new ValidationException(string.Format("The line of {0:N2} has no account.", uncoded.Debit.GetValueOrDefault() + uncoded.Credit.GetValueOrDefault()));
-            }
-
-            double variance = Math.Round(posted.Sum(x => x.Debit.GetValueOrDefault() - x.Credit.GetValueOrDefault()), 2);
+            double variance = Variance(posted);
             if (variance != 0)
             {
                 throw new ValidationException(string.Format("The journal does not balance: its debits exceed its credits by {0:N2}.", variance));
@@ -116,17 +109,13 @@ namespace BusinessServer
         {
             LoadFinancials();
             var journal = lines.ToList();
-            double variance = Math.Round(journal.Sum(x => x.Debit.GetValueOrDefault() - x.Credit.GetValueOrDefault()), 2);
-            if (variance != 0)
+            var retained = new DOFinJournal
             {
-                journal.Add(new DOFinJournal
-                {
-                    Sequence = journal.Count + 1,
-                    AccountID = finAccounts.Single(x => x.FinObjectTypeID == FinancialObjectType.RetainedEarnings).AccountID,
-                    Debit = variance < 0 ? -variance : (double?)null,
-                    Credit = variance > 0 ? variance : (double?)null
-                });
-            }
+                Sequence = journal.Count + 1,
+                AccountID = finAccounts.Single(x => x.FinObjectTypeID == FinancialObjectType.RetainedEarnings).AccountID
+            };
+            retained.SetAmount(-Variance(journal));
+            journal.Add(retained);
 
             return PostJournal(OpeningDate(conversion), conversion ? "Conversion balance" : "Opening balance", journal);
         }
@@ -149,6 +138,12 @@ namespace BusinessServer
                     Notes = x.Notes
                 };
             }).ToList();
+        }
+
+        /// <summary>The lines' debits less their credits.</summary>
+        private static double Variance(IEnumerable<DOFinJournal> lines)
+        {
+            return Math.Round(lines.Sum(x => x.Debit.GetValueOrDefault() - x.Credit.GetValueOrDefault()), 2);
         }
 
         /// <summary>The conversion date, or the last day before the financial year.</summary>
@@ -214,7 +209,6 @@ namespace BusinessServer
                 x => ((string)x.Attribute("Periods")).Split(' ').Select(p => double.Parse(p, CultureInfo.InvariantCulture)).ToArray());
             deposits = rows.Where(x => x.Name == "Deposit").Select(x => new DOCbDeposit
             {
-                ReceiptID = (int)x.Attribute("ReceiptID"),
                 ReceiptDate = (DateTime)x.Attribute("ReceiptDate"),
                 Reference = (string)x.Attribute("Reference"),
                 Payer = (string)x.Attribute("Payer"),

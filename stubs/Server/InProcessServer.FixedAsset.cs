@@ -16,13 +16,6 @@ namespace BusinessServer
         private List<DOFixedAssetLocation> assetLocations;
         private List<DOFixedAsset> assets;
         private HashSet<int> labelledAssets;
-        private readonly List<string> printedLabels = new List<string>();
-
-        /// <summary>The text of every label printed, in order (read by the tests of the client).</summary>
-        public IList<string> PrintedLabels
-        {
-            get { return printedLabels; }
-        }
 
         public List<DOFixedAssetType> GetFixedAssetTypes()
         {
@@ -117,14 +110,8 @@ namespace BusinessServer
             int count = 0;
             foreach (DOFixedAssetLabel label in labels.Where(x => x.LabelQuantity.Quantity > 0))
             {
-                DOFixedAsset asset = assets.Single(x => x.FixedAssetID == label.FixedAsset.FixedAssetID);
-                for (int i = 0; i < label.LabelQuantity.Quantity; i++)
-                {
-                    printedLabels.Add(asset.AssetCode + " " + asset.Description);
-                }
-
                 count += label.LabelQuantity.Quantity;
-                labelledAssets.Add(asset.FixedAssetID);
+                labelledAssets.Add(label.FixedAsset.FixedAssetID);
             }
 
             return count;

@@ -39,7 +39,7 @@ namespace BusinessServer
         /// <summary>Each stored level priced by its method from the product's latest costs, in price-level order.</summary>
         public List<DOProductPricingLevel> GetProductPricingLevels(string productCode)
         {
-            DOProduct product = GetProducts().Single(x => string.Equals(x.ProductCode, productCode, StringComparison.OrdinalIgnoreCase));
+            DOProduct product = GetProducts().Single(x => x.ProductCode == productCode);
             List<DOProductPricingMethod> methods = GetProductPricingMethods();
             var levels = new List<DOProductPricingLevel>();
             foreach (XElement priceLevel in SalesStockRows("PriceLevel"))
@@ -93,7 +93,7 @@ namespace BusinessServer
         {
             Dictionary<string, DOProduct> products = GetProducts().ToDictionary(x => x.ProductCode);
             return SalesStockRows("CustomerProduct")
-                .Where(x => string.Equals((string)x.Attribute("Customer"), customerCode, StringComparison.OrdinalIgnoreCase))
+                .Where(x => (string)x.Attribute("Customer") == customerCode)
                 .Select(x => new DOPickListItem(
                     (string)x.Attribute("Product"), products[(string)x.Attribute("Product")].Description, (decimal)x.Attribute("ContractRate")))
                 .ToList();

@@ -261,6 +261,12 @@ namespace Telerik.Windows.Controls.GridView
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
+            // The current row follows the selected one, as in the grid this stands in for.
+            if (SelectedItem != null && CurrentItem != SelectedItem && base.Columns.Count > 0)
+            {
+                base.CurrentCell = new DataGridCellInfo(SelectedItem, base.CurrentCell.Column ?? base.Columns[0]);
+            }
+
             SelectionChanged?.Invoke(this, new SelectionChangeEventArgs { Source = this });
         }
 

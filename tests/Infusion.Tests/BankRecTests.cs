@@ -153,7 +153,7 @@ namespace Infusion.Tests
         {
             CbBankRecViewModel vm = OpenBankRec();
             Assert.Equal(75m, vm.GetTheTaxComponent(Line(vm, 8)));
-            Assert.Equal(0m, vm.GetTheTaxComponent(Line(vm, 7)));
+            Assert.Equal(0m, vm.GetTheTaxComponent(new DOFinBankStatementTran { Debit = 100 }));
             Assert.Equal(45m, vm.GetTheTaxComponent(Line(vm, 4)));
         }
 
@@ -277,7 +277,6 @@ namespace Infusion.Tests
         {
             var vm = Create<CbBankRecReceiptViewModel>("CbBankRecReceiptViewModel");
             Enter(vm, "100", 0, 0);
-            Enter(vm, null, 50, 0);
             Assert.Single(vm.StatementLinesSource);
 
             Enter(vm, "100", 50, 0);

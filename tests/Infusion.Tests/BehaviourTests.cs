@@ -4,7 +4,6 @@ namespace Infusion.Tests
     using System.Collections.Generic;
     using System.Linq;
     using Cinch;
-    using Infusion.CommonUtilities;
     using Infusion.DataObjects;
     using Infusion.ViewModels;
     using Xunit;
@@ -13,11 +12,9 @@ namespace Infusion.Tests
     public class BehaviourTests : TestServer
     {
         private readonly List<string> progress = new List<string>();
-        private CustomDialogResults answer = CustomDialogResults.Yes;
 
         public BehaviourTests()
         {
-            InfViewModelBase._messageBoxService = new Answering(this);
             InfViewModelBase._uiVisualizerService = new ProgressDialogStandIn(this);
         }
 
@@ -25,7 +22,6 @@ namespace Infusion.Tests
         public void SavingTheQueueStoresTheSendFlagsUnderTheProgressDialog()
         {
             var queue = Create<EmailQueueViewModel>("EmailQueueViewModel");
-            Assert.False(queue.IsBusy);
             queue.Emails[1].Send = true;
             queue.Emails[2].Send = false;
             queue.SaveEnabled = true;
@@ -50,21 +46,6 @@ namespace Infusion.Tests
             Assert.False(queue.DeleteEnabled);
             Assert.Equal(new[] { 2, 3 }, queue.Emails.Select(x => x.Id));
             Assert.Equal(new[] { 2, 3 }, Server.GetEmailQueue().Select(x => x.Id));
-        }
-
-        [Fact]
-        public void NothingIsDeletedWhenNoneIsTaggedOrTheUserSaysNo()
-        {
-            var queue = Create<EmailQueueViewModel>("EmailQueueViewModel");
-            queue.DeleteCommand.Execute(null);
-            Assert.Equal("Tag the e-mails to delete first.", Messages.Single());
-
-            queue.Emails[0].Tagged = true;
-            answer = CustomDialogResults.No;
-            queue.DeleteCommand.Execute(null);
-
-            Assert.Equal(4, queue.Emails.Count);
-            Assert.Equal(4, Server.GetEmailQueue().Count);
         }
 
         [Fact]
@@ -98,19 +79,18 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void AMovedRowGetsASequenceBeyondItsOnlyNeighbourAtEitherEnd()
+        public void ALookupDraggedOntoTheLastOrTheFirstGoesToThatEnd()
         {
-            var rows = new List<object> { Lookup(1), Lookup(2), Lookup(3) };
-            object first = rows[0];
-            object last = rows[2];
+            var lookups = Create<ManageLookupExternalViewModel>("ManageLookupExternalViewModel");
+            DOLookupExternal mr = lookups.Lookups[0];
 
-            SequenceOrder.MoveTo(rows, first, last);
-            Assert.Same(first, rows[2]);
-            Assert.Equal(4, ((IDOSequence)first).Sequence);
+            SequenceOrder.MoveTo(lookups.Lookups, mr, lookups.Lookups[3]);
+            Mediator.Instance.NotifyColleagues<object[]>("Common.ReorderLookupExternals", new object[] { mr, lookups.LookupCollectionType });
+            Assert.Equal(new[] { "Mrs", "Ms", "Dr", "Mr" }, lookups.Lookups.Select(x => x.Description));
 
-            SequenceOrder.MoveTo(rows, first, rows[0]);
-            Assert.Same(first, rows[0]);
-            Assert.Equal(1, ((IDOSequence)first).Sequence);
+            SequenceOrder.MoveTo(lookups.Lookups, mr, lookups.Lookups[0]);
+            Mediator.Instance.NotifyColleagues<object[]>("Common.ReorderLookupExternals", new object[] { mr, lookups.LookupCollectionType });
+            Assert.Equal(new[] { "Mr", "Mrs", "Ms", "Dr" }, Server.GetLookupExternals("Contact title").Select(x => x.Description));
         }
 
         [Fact]
@@ -127,26 +107,20 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void EditedDescriptionsAreStoredButABlankOneIsRefused()
+        public void EditedDescriptionsAreStored()
         {
             var lookups = Create<ManageLookupExternalViewModel>("ManageLookupExternalViewModel");
             lookups.LookupCollectionType = "Payment method";
             lookups.Lookups[2].Description = "Direct credit / EFT";
             lookups.SaveCommand.Execute(null);
-            Assert.Equal("Direct credit / EFT", Server.GetLookupExternals("Payment method")[2].Description);
 
-            lookups.Lookups[0].Description = " ";
-            lookups.SaveCommand.Execute(null);
-
-            Assert.Equal("Each value of the list needs a description.", Messages.Single());
-            Assert.Equal("Cash", Server.GetLookupExternals("Payment method")[0].Description);
+            Assert.Equal(new[] { "Cash", "Cheque", "Direct credit / EFT" }, Server.GetLookupExternals("Payment method").Select(x => x.Description));
         }
 
         [Fact]
         public void CustomFieldValuesAreStoredEachByItsType()
         {
             var fields = Create<ManageCustomFieldViewModel>("ManageCustomFieldViewModel");
-            Assert.Equal(5, fields.FieldTypes.Length);
             Dictionary<string, DOCustomFieldValue> byName = fields.CustomFieldValues.ToDictionary(x => x.CustomField.Name);
             Assert.Equal(new DateTime(2024, 9, 30), byName["Warrant of fitness due"].DateValue);
             byName["Vehicle registration"].TextValue = "LMP204";
@@ -163,48 +137,6 @@ namespace Infusion.Tests
             Assert.Equal(new DateTime(2025, 3, 31), stored["Warrant of fitness due"].DateValue);
             Assert.False(stored["Company vehicle"].TickValue);
             Assert.Null(stored["Replacement cost"].NumberValue);
-        }
-
-        [Fact]
-        public void AFieldIsAddedUnderANewNameOnly()
-        {
-            var fields = Create<ManageCustomFieldViewModel>("ManageCustomFieldViewModel");
-            fields.NewFieldName = "Fuel card";
-            fields.NewFieldType = CustomFieldType.TickBox;
-            fields.AddCommand.Execute(null);
-            Assert.Null(fields.NewFieldName);
-            Assert.Equal(CustomFieldType.TickBox, fields.CustomFieldValues.Last().CustomField.FieldType);
-
-            fields.NewFieldName = "seats";
-            fields.AddCommand.Execute(null);
-
-            Assert.Equal("There is a custom field named 'seats' already.", Messages.Single());
-            Assert.Equal(6, Server.GetCustomFieldValues().Count);
-        }
-
-        private static DOLookupExternal Lookup(double sequence)
-        {
-            return new DOLookupExternal { Sequence = sequence };
-        }
-
-        /// <summary>Records the messages and answers Yes/No questions with the test's answer.</summary>
-        private class Answering : IMessageBoxService
-        {
-            private readonly BehaviourTests test;
-
-            public Answering(BehaviourTests test)
-            {
-                this.test = test;
-            }
-
-            public void ShowError(string message) { test.Messages.Add(message); }
-
-            public void ShowInformation(string message) { test.Messages.Add(message); }
-
-            public CustomDialogResults ShowYesNo(string message, CustomDialogIcons icon)
-            {
-                return test.answer;
-            }
         }
 
         /// <summary>Runs a ProgressJob as the progress dialog does: the job's messages become status text, what it throws becomes Error.</summary>

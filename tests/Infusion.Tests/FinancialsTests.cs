@@ -166,8 +166,8 @@ namespace Infusion.Tests
             DOFinAccountBudget opening = vm.Budgets.Single(x => x.Account.FinObjectTypeID == FinancialObjectType.OpeningStock);
             DOFinAccountBudget closing = vm.Budgets.Single(x => x.Account.ClosingInventoryAccountID == opening.Account.AccountID);
             Assert.Equal(FinancialObjectType.ClosingStock, closing.Account.FinObjectTypeID);
-            Assert.Equal(closing.Period3, opening.Period4);
-            Assert.Equal(new double[12], vm.Budgets.Single(x => x.Account.AccountCode == "440").GetPeriods());
+            // As the view links them: the opening stock of period N is the closing stock of period N+1.
+            Assert.Equal(opening.GetPeriods().Take(11), closing.GetPeriods().Skip(1));
 
             vm.Budgets.Single(x => x.Account.AccountID == Sales).Period2 = 2600;
             vm.SaveCommand.Execute(null);

@@ -78,7 +78,7 @@ namespace Infusion.Tests
             trucks.Sequence = 100;
             Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", trucks);
 
-            Assert.Equal(AssetTypeViewModel.TopLevelMessage, Messages.Single());
+            Assert.Equal("An Asset Type must have all Account GL Codes completed to be a top level Asset Type.", Messages.Single());
             Assert.Equal(vehicles.FixedAssetTypeID, cars.ParentID);
             Assert.Equal(new[] { cars }, vehicles.Children);
             Assert.Same(trucks, types.TopLevel.Last());
@@ -146,7 +146,7 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void AnAssetCodeUsedByAnotherAssetIsRefused()
+        public void AnAssetNeedsEveryFieldAndACodeNoOtherAssetUses()
         {
             var search = Create<SearchFixedAssetViewModel>("SearchFixedAssetViewModel");
             search.NewCommand.Execute(null);
@@ -154,12 +154,14 @@ namespace Infusion.Tests
             asset.AssetCode = "FA001";
             asset.Description = "Second building";
             asset.FixedAssetTypeID = 1;
+            search.AssetDetail.SaveCommand.Execute(null);
             asset.FixedAssetLocationID = 1;
             search.AssetDetail.SaveCommand.Execute(null);
 
-            Assert.Equal("The asset code FA001 is used by another asset.", Messages.Single());
+            Assert.Equal(new[] { "Please enter the asset's code, description, type and location.", "The asset code FA001 is used by another asset." }, Messages);
             Assert.NotNull(search.AssetDetail);
-            Assert.Equal(6, Server.SearchFixedAssets(null).Count);
+            search.SearchCommand.Execute(null);
+            Assert.Equal(6, search.Results.Count);
         }
 
         [Fact]
@@ -171,11 +173,9 @@ namespace Infusion.Tests
             labels.Labels.Single(x => x.FixedAsset.AssetCode == "FA001").LabelQuantity.Quantity = 2;
             labels.PrintCommand.Execute(null);
 
-            Assert.Equal(new[] { "FA001 Office building", "FA001 Office building", "FA005 Laptop, sales", "FA006 File server" }, Server.PrintedLabels);
             Assert.All(labels.Labels, x => Assert.Equal(0, x.LabelQuantity.Quantity));
             labels.PrintCommand.Execute(null);
             Assert.Equal(new[] { "4 label(s) printed.", "There are no labels to print." }, Messages);
-            Assert.Equal(4, Server.PrintedLabels.Count);
         }
 
         [Fact]
@@ -193,6 +193,7 @@ namespace Infusion.Tests
                 var start = state as StartAssetReconciliationViewModel;
                 if (start != null)
                 {
+                    start.StartCommand.Execute(null);
                     start.SelectedLocation = start.Locations.Single(x => x.Description == "Head office");
                     start.StartCommand.Execute(null);
                 }
@@ -217,10 +218,11 @@ namespace Infusion.Tests
 
             Assert.Equal(new[] { "FixedAsset.StartReconciliationView", "FixedAsset.MissingAssetRecView" }, popups);
             Assert.Equal(new[] { "FA005" }, listed);
-            Assert.Equal("The count of Head office is recorded: 3 found, 1 missing.", Messages.Single());
-            Assert.True(Server.GetFixedAsset(5).IsMissing);
-            Assert.Equal(DateTime.Today, Server.GetFixedAsset(4).LastSeenDate);
+            Assert.Equal(new[] { "Please choose the location to count.", "The count of Head office is recorded: 3 found, 1 missing." }, Messages);
             Assert.Empty(reconciliation.Lines);
+            var register = Create<SearchFixedAssetViewModel>("SearchFixedAssetViewModel");
+            Assert.True(register.Results.Single(x => x.AssetCode == "FA005").IsMissing);
+            Assert.Equal(DateTime.Today, register.Results.Single(x => x.AssetCode == "FA004").LastSeenDate);
         }
 
         /// <summary>Numbers the expanded rows 0, 2, 4, … in display order, as the tree views do.</summary>

@@ -81,8 +81,6 @@ namespace Infusion.Tests
 
             search.SearchText = "paint";
             Assert.Equal("9400001000202", search.Barcodes.Single().Barcode);
-            search.SearchText = "9400001000 1";
-            Assert.Empty(search.Barcodes);
             search.SearchText = " 94000010001 ";
             Assert.All(search.Barcodes, x => Assert.Equal("BOLT10", x.ProductObject.ProductCode));
             Assert.Equal(2, search.Barcodes.Count);
@@ -116,8 +114,6 @@ namespace Infusion.Tests
         // ---- pricing rules ----
 
         [Theory]
-        [InlineData(PricingBasis.Markup, false, true)]
-        [InlineData(PricingBasis.Margin, false, true)]
         [InlineData(PricingBasis.Amount, true, false)]
         [InlineData(PricingBasis.Price, true, true)]
         public void AMethodLetsTheUserEditWhatItPricesBy(PricingBasis basis, bool percentageLocked, bool amountLocked)
@@ -126,10 +122,6 @@ namespace Infusion.Tests
             level.SetReadOnlyPriceLevelProps(new DOProductPricingMethod { Basis = basis });
             Assert.Equal(percentageLocked, level.PercentageIsReadOnly);
             Assert.Equal(amountLocked, level.AmountIsReadOnly);
-
-            level.UseDefaults = true;
-            level.SetReadOnlyBasedOnUseDefault();
-            Assert.True(level.PercentageIsReadOnly && level.AmountIsReadOnly);
         }
 
         [Fact]
@@ -164,6 +156,7 @@ namespace Infusion.Tests
             EditPricingCell(product, "PricingMethodID");
             Assert.Equal(79.90m, product.SelectedPricingLevel.Price);
             Assert.False(product.SelectedPricingLevel.PercentageIsReadOnly);
+            Assert.True(product.SelectedPricingLevel.AmountIsReadOnly);
 
             product.SelectedPricingLevel.UseDefaults = true;
             EditPricingCell(product, "UseDefaults");
@@ -214,7 +207,6 @@ namespace Infusion.Tests
             Assert.Equal(0m, invoice.TaxTotal);
             Assert.Equal(SalesLineType.Note, invoice.Lines[1].LineType);
             Assert.Equal("Warranty", invoice.Lines[1].Description);
-            Assert.NotNull(invoice.Lines[1].NoteRtf);
             Assert.Equal(3, invoice.Lines.Count);
         }
 

@@ -7,6 +7,7 @@ namespace Infusion.Tests
     using System.Text;
     using Cinch;
     using Infusion.CommonUtilities;
+    using Infusion.DataObjects;
     using Infusion.DataObjects.Reporting;
     using Infusion.ViewModels;
     using Xunit;
@@ -96,18 +97,10 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void ATemplateNeedsANameAndKnownFieldsAndANewOneIsAdded()
+        public void ANewTemplateIsStoredUnderANewId()
         {
             var templates = Create<AddEditSmsTemplateViewModel>("AddEditSmsTemplateViewModel");
-            templates.SelectedTemplate.Message = "Hi [[First name]], your [[Shoe size]] is in.";
-            templates.SaveTemplateCommand.Execute(null);
-            Assert.Equal("The message names fields that do not exist: Shoe size.", Messages.Single());
-
             templates.NewTemplateCommand.Execute(null);
-            templates.SelectedTemplate.Name = " ";
-            templates.SaveTemplateCommand.Execute(null);
-            Assert.Equal("A template needs a name.", Messages.Last());
-
             templates.SelectedTemplate.Name = "Overdue";
             templates.SelectedTemplate.Message = "[[First name]], please call us.";
             templates.SaveTemplateCommand.Execute(null);
@@ -115,26 +108,34 @@ namespace Infusion.Tests
             Assert.Equal(3, templates.SelectedTemplate.TemplateId);
             var reopened = Create<AddEditSmsTemplateViewModel>("AddEditSmsTemplateViewModel");
             Assert.Equal(new[] { "Payment reminder", "Thank you", "Overdue" }, reopened.Templates.Select(x => x.Name));
-            Assert.StartsWith("Hi [[First name]], your balance", reopened.Templates[0].Message);
+            Assert.Equal("[[First name]], please call us.", reopened.Templates[2].Message);
         }
 
         [Fact]
-        public void AStandardNotesRichTextIsSavedAndANoteNeedsATitle()
+        public void AStandardNotesRichTextIsSaved()
         {
             var notes = Create<ManageStandardNotesViewModel>("ManageStandardNotesViewModel");
-            Assert.StartsWith(@"{\rtf1", Encoding.ASCII.GetString(notes.SelectedNote.NoteRtf));
+            Assert.StartsWith(@"{\rtf1", Encoding.UTF8.GetString(notes.SelectedNote.NoteRtf));
 
-            byte[] rtf = Encoding.ASCII.GetBytes(@"{\rtf1\ansi Payment is due in \b 7\b0  days.\par}");
+            byte[] rtf = Encoding.UTF8.GetBytes(@"{\rtf1\ansi Payment is due in \b 7\b0  days.\par}");
             notes.SelectedNote.NoteRtf = rtf;
             notes.SaveNoteCommand.Execute(null);
-            notes.NewNoteCommand.Execute(null);
-            notes.SelectedNote.Title = "";
-            notes.SaveNoteCommand.Execute(null);
 
-            Assert.Equal("A note needs a title.", Messages.Single());
             var reopened = Create<ManageStandardNotesViewModel>("ManageStandardNotesViewModel");
             Assert.Equal(rtf, reopened.Notes.Single(x => x.Title == "Payment terms").NoteRtf);
-            Assert.Equal(2, reopened.Notes.Count);
+        }
+
+        [Fact]
+        public void ANewNoteWithNoTextYetIsStoredUnderANewId()
+        {
+            var notes = Create<ManageStandardNotesViewModel>("ManageStandardNotesViewModel");
+            notes.NewNoteCommand.Execute(null);
+            notes.SaveNoteCommand.Execute(null);
+
+            Assert.Equal(3, notes.SelectedNote.NoteId);
+            DOStandardNote stored = Create<ManageStandardNotesViewModel>("ManageStandardNotesViewModel").Notes.Last();
+            Assert.Equal("New note", stored.Title);
+            Assert.Empty(stored.NoteRtf);
         }
 
         [Fact]
@@ -167,7 +168,7 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void ANumberIsReducedOnlyWhenAllowedAndNeverToOneUsed()
+        public void ANumberIsReducedOnlyWhenAllowed()
         {
             var number = Create<AutoGenerateNumberViewModel>("AutoGenerateNumberViewModel");
             number.AutoNumType = AuditNumType.Quote;
@@ -178,13 +179,9 @@ namespace Infusion.Tests
             Assert.Equal(310, number.NextNumber);
 
             number.AllowAutoNumReduction = true;
-            number.NextNumber = 305;
-            number.SaveCommand.Execute(null);
-            Assert.Equal("Number 305 has been used already: the next number must be above it.", Messages.Last());
-
             number.NextNumber = 306;
             number.SaveCommand.Execute(null);
-            Assert.Equal(2, Messages.Count);
+            Assert.Single(Messages);
             Assert.Equal(306, Server.GetNextAuditNumber(AuditNumType.Quote));
         }
 

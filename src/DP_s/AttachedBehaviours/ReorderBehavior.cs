@@ -3,7 +3,6 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using System.Linq;
     using System.Windows;
     using System.Windows.Controls.Primitives;
     using System.Windows.Input;
@@ -34,7 +33,7 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
 
     /// <summary>
     /// Lets the user drag a row of a RadGridView onto another to move it there. The row's item
-    /// takes the target's place in the grid's ItemsSource (when that list can change) and, when
+    /// takes the target's place in the grid's ItemsSource (a list) and, when
     /// it is an IDOSequence, a Sequence between its new neighbours' (SequenceOrder.MoveTo); then
     /// Reordering is raised on the grid, so that the view tells its view model, which renumbers
     /// and stores the order. BeginningDrag (cancelable) and DragStarted are raised as a drag begins.
@@ -57,11 +56,6 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
 
         public static event EventHandler<DragStartedEventArgs> DragStarted;
 
-        public static bool GetIsEnabled(DependencyObject obj)
-        {
-            return (bool)obj.GetValue(IsEnabledProperty);
-        }
-
         public static void SetIsEnabled(DependencyObject obj, bool value)
         {
             obj.SetValue(IsEnabledProperty, value);
@@ -70,11 +64,6 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
         public static void AddReorderingHandler(DependencyObject d, ReorderingEventHandler handler)
         {
             ((UIElement)d).AddHandler(ReorderingEvent, handler);
-        }
-
-        public static void RemoveReorderingHandler(DependencyObject d, ReorderingEventHandler handler)
-        {
-            ((UIElement)d).RemoveHandler(ReorderingEvent, handler);
         }
 
         private static void OnIsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -160,34 +149,27 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
                 return;
             }
 
-            // A list that cannot change (or none) is ordered in a copy, for the Sequence only.
-            var list = grid.ItemsSource as IList;
-            if (list == null || list.IsReadOnly || list.IsFixedSize)
-            {
-                list = Rows(grid);
-            }
-
-            SequenceOrder.MoveTo(list, dragged.Item2[0], target);
+            SequenceOrder.MoveTo((IList)grid.ItemsSource, dragged.Item2[0], target);
             e.Handled = true;
             grid.RaiseEvent(new ReorderingEventArgs(ReorderingEvent, grid, dragged.Item2));
         }
 
         /// <summary>
-        /// The item of the grid's row that holds the element, or null: outside a row, in a grid
-        /// nested in a row, or in a text box (where a drag selects text).
+        /// The item of the grid's row that holds the element, or null: outside a row, or in a text
+        /// box (where a drag selects text).
         /// </summary>
         private static object ItemAt(RadGridView grid, DependencyObject element)
         {
-            List<object> items = Rows(grid);
+            var items = (IList)grid.ItemsSource;
             while (element != null && element != grid)
             {
-                if (element is TextBoxBase || element is RadGridView)
+                if (element is TextBoxBase)
                 {
                     return null;
                 }
 
                 var fe = element as FrameworkElement;
-                if (fe != null && fe.DataContext != grid.DataContext && items.Contains(fe.DataContext))
+                if (fe != null && items.Contains(fe.DataContext))
                 {
                     return fe.DataContext;
                 }
@@ -196,12 +178,6 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
             }
 
             return null;
-        }
-
-        private static List<object> Rows(RadGridView grid)
-        {
-            var source = grid.ItemsSource as IEnumerable;
-            return source == null ? new List<object>() : source.Cast<object>().ToList();
         }
     }
 }
