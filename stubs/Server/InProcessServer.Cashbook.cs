@@ -122,7 +122,8 @@ namespace BusinessServer
                 TaxGroupCode = (string)x.Attribute("TaxGroupCode"),
                 Rate = (decimal)x.Attribute("Rate")
             }).ToList();
-            glAccounts = rows.Where(x => x.Name == "GLAccount").Select(x => new DOFinGLAccount
+            // The GL accounts are the financials' own (Data/Financials.xml).
+            glAccounts = LoadRows("Financials").Where(x => x.Name == "Account").Select(x => new DOFinGLAccount
             {
                 AccountID = (int)x.Attribute("AccountID"),
                 AccountCode = (string)x.Attribute("AccountCode"),

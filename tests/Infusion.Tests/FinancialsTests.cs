@@ -144,7 +144,7 @@ namespace Infusion.Tests
         public void YearOpeningBalancesAreTheBalanceSheetAtTheEveOfTheYearAndAReturnedBalanceLeavesNoLine()
         {
             var vm = Create<EnterOpeningYearBalancesViewModel>("EnterOpeningYearBalancesViewModel");
-            Assert.Equal(new[] { "610", "710", "800" }, vm.Accounts.Select(x => x.AccountCode));
+            Assert.Equal(new[] { "610", "710", "800", "810" }, vm.Accounts.Select(x => x.AccountCode));
             var creditors = vm.Accounts.Single(x => x.AccountID == Creditors);
             Assert.Equal(6300, vm.Accounts.Single(x => x.AccountID == Cheque).Balance);
             Assert.Equal(-700, creditors.Balance);
@@ -162,7 +162,7 @@ namespace Infusion.Tests
         public void TheBudgetsAreTheProfitAndLossAccountsAndSavedBudgetsAreKept()
         {
             var vm = Create<FinManageBudgetsViewModel>("FinManageBudgetsViewModel");
-            Assert.Equal(new[] { "100", "430", "440", "500", "510" }, vm.Budgets.Select(x => x.Account.AccountCode));
+            Assert.Equal(new[] { "100", "400", "410", "420", "430", "440", "500", "510" }, vm.Budgets.Select(x => x.Account.AccountCode));
             DOFinAccountBudget opening = vm.Budgets.Single(x => x.Account.FinObjectTypeID == FinancialObjectType.OpeningStock);
             DOFinAccountBudget closing = vm.Budgets.Single(x => x.Account.ClosingInventoryAccountID == opening.Account.AccountID);
             Assert.Equal(FinancialObjectType.ClosingStock, closing.Account.FinObjectTypeID);
