@@ -12,7 +12,7 @@ namespace Infusion.CommonUtilities
         Income = 5,
         Expense = 6,
 
-        /// <summary>Stock at the start of a period; its budget follows the closing stock of the period before.</summary>
+        /// <summary>Stock at the start of a period; its budget for period N is linked with the closing stock budget for period N+1.</summary>
         OpeningStock = 7,
 
         /// <summary>Stock at the end of a period; linked to its opening stock account by ClosingInventoryAccountID.</summary>

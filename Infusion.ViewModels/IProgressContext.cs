@@ -8,6 +8,9 @@ namespace Infusion.ViewModels
         /// <summary>What the work threw, once it has ended.</summary>
         Exception Error { get; set; }
 
+        /// <summary>Whether the user has asked the work to stop; work that can stop reads it as it goes.</summary>
+        bool Canceled { get; }
+
         void UpdateStatus(string status);
 
         void UpdateIndeterminate(bool isIndeterminate);

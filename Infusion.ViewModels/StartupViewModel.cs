@@ -34,12 +34,6 @@ namespace Infusion.ViewModels
 
         private void Login()
         {
-            if (string.IsNullOrWhiteSpace(UserName))
-            {
-                _messageBoxService.ShowInformation("Please enter your user name.");
-                return;
-            }
-
             try
             {
                 CurrentUserSession = Server.Login(UserName, null);

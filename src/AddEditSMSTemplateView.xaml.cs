@@ -35,26 +35,35 @@ namespace Infusion.SyneLin
 
         void OnDropInfo(object sender, DragDropEventArgs e)
         {
-            TextBox textBox = e.Options.Destination as TextBox;
-            if (textBox == null)
-                return;
+            ItemsControl icon = e.Options.Destination as ItemsControl;
+            System.Collections.IList list = icon?.ItemsSource as System.Collections.IList;
 
             Infusion.DataObjects.DOTemplateField item = e.Options.Payload as Infusion.DataObjects.DOTemplateField;
             // The border is orange while a drop is possible and reverts to grey for any other
             // status, including after the drop completes.
             if (e.Options.Status == DragStatus.DropPossible)
-                textBox.BorderBrush = listBoxDragPossible;
+                ((Control)e.Options.Destination).BorderBrush = listBoxDragPossible;
             else
-                textBox.BorderBrush = new SolidColorBrush(Colors.Gray);
+                ((Control)e.Options.Destination).BorderBrush = new SolidColorBrush(Colors.Gray);
 
-            // The field goes in as "[[DisplayName]]" at the drop point. A WPF drag (Programmatic
-            // mode) has put it in already through txtMessage_PreviewDrop.
-            if (e.Options.Status == DragStatus.DropComplete && item != null && RadDragAndDropManager.ExecutionMode == DragExecutionMode.Legacy)
+            // The field is inserted before the item under the pointer, or appended when the
+            // pointer is over no item. For example, dropping on the item at index 2 puts the field
+            // at 2 and shifts that item to 3. Only a list destination takes the field so; the
+            // message TextBox takes it through txtMessage_PreviewDrop.
+            if (e.Options.Status == DragStatus.DropComplete && list != null)
             {
-                int index = GetCaretIndexFromPoint(textBox, e.Options.RelativeDragPoint);
-                textBox.Text = textBox.Text.Insert(index, string.Format("[[{0}]]", item.DisplayName));
-                textBox.SelectionLength = 0;
-                textBox.SelectionStart = textBox.Text.Length;
+                object itemPointed = GetObjectDataFromPoint(e.Options.Destination as System.Windows.Controls.ListBox, e.Options.RelativeDragPoint);
+
+                int index = 0;
+                if (itemPointed != null)
+                {
+                    index = list.IndexOf(itemPointed);
+                    list.Insert(index, item);
+                }
+                else
+                {
+                    list.Add(item);
+                }
             }
         }
 
@@ -114,6 +123,44 @@ namespace Infusion.SyneLin
             e.Handled = true;
         }
 
+        /// <summary>
+        /// Walks up the visual tree from the element under the point until a container maps to a
+        /// data item. Returns null when nothing is hit or the walk reaches the list box itself.
+        /// </summary>
+        private static object GetObjectDataFromPoint(System.Windows.Controls.ListBox source, Point point)
+        {
+            System.Windows.UIElement element = source.InputHitTest(point)
+                as System.Windows.UIElement;
+
+            if (element != null)
+            {
+                object data = DependencyProperty.UnsetValue;
+
+                while (data == DependencyProperty.UnsetValue)
+                {
+                    data = source.ItemContainerGenerator.
+                        ItemFromContainer(element);
+
+                    if (data == DependencyProperty.UnsetValue)
+                    {
+                        element = VisualTreeHelper.GetParent(element)
+                            as System.Windows.UIElement;
+                    }
+
+                    if (element == source)
+                    {
+                        return null;
+                    }
+                }
+
+                if (data != DependencyProperty.UnsetValue)
+                {
+                    return data;
+                }
+            }
+
+            return null;
+        }
         #region TextBox 
         private void txtMessage_PreviewDragOver(object sender, DragEventArgs e)
         {

@@ -162,7 +162,7 @@ namespace Infusion.SyneLin
 		[MediatorMessageSink("Cashbook.BankStatementNewLineFocus")]
 		void Cashbook_BankStatementNewLineFocusMessageSink(int currentRowIndex)
 		{
-			if (grid1.ItemsSource != null)
+			if (grid1.ItemsSource != null && grid1.Items.Count > 0)
 			{
 				int focusTo = grid1.Items.Count - 1;
 				// The requested index is capped at the last row. For example, with 5 items and
@@ -198,7 +198,7 @@ namespace Infusion.SyneLin
 		[MediatorMessageSink("Cashbook.ChildStatementLineFocus")]
 		void Cashbook_ChildStatementLineFocusMessageSink(int currentRowIndex)
 		{
-			if (grid1.ItemsSource != null)
+			if (grid1.ItemsSource != null && currentRowIndex < grid1.Items.Count)
 			{
 				grid1.ExpandHierarchyItem(grid1.Items[currentRowIndex]);
 

@@ -534,7 +534,7 @@ namespace Infusion.SyneLin
         {
             var viewModel = this.DataContext as CbBankRecViewModel;
 
-            if (this.grid1.ItemsSource != null)
+            if (this.grid1.ItemsSource != null && currentRowIndex < this.grid1.Items.Count)
             {
                 // The row is expanded first, and the rest is queued on the dispatcher so the child
                 // rows and child grid exist before they are searched.
@@ -585,7 +585,7 @@ namespace Infusion.SyneLin
         {
             Dispatcher.CurrentDispatcher.BeginInvoke(new Action(delegate
                 {
-                    if (this.grid1.ItemsSource != null)
+                    if (this.grid1.ItemsSource != null && this.grid1.Items.Count > 0)
                     {
                         // An index past the end is clamped to the last row.
                         int maxIndex = this.grid1.Items.Count - 1;

@@ -179,7 +179,7 @@ namespace Infusion.SyneLin
         void Cashbook_BankStatementNewLineFocusMessageSink(int currentRowIndex)
         {
             
-            if (grid1.ItemsSource != null)
+            if (grid1.ItemsSource != null && grid1.Items.Count > 0)
             {
                 var lastindex = grid1.Items.Count - 1;
                 // The index is clamped to the last row. For example, index 7 with 5 items goes to
@@ -217,7 +217,7 @@ namespace Infusion.SyneLin
         [MediatorMessageSink("Cashbook.ChildStatementLineFocus")]
         void Cashbook_ChildStatementLineFocusMessageSink(int currentRowIndex)
         {
-            if (grid1.ItemsSource != null)
+            if (grid1.ItemsSource != null && currentRowIndex < grid1.Items.Count)
             {
                 grid1.ExpandHierarchyItem(grid1.Items[currentRowIndex]);
              

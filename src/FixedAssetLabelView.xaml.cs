@@ -27,7 +27,7 @@ namespace Infusion.SyneLin
             this.InitializeComponent();
             descriptor.Member = "LabelQuantity.Quantity";
             descriptor.Operator = FilterOperator.IsGreaterThan;
-            descriptor.Value = 0;
+            descriptor.Value = "0";
             descriptor.IsCaseSensitive = false;
         }
         /// <summary>

@@ -10,7 +10,6 @@ namespace Infusion.SyneLin
 	using System.Windows.Documents;
 	using System.Windows.Media.Animation;
 	using Telerik.Windows.Controls;
-	using Telerik.Windows.Documents.Model;
 	using Telerik.Windows.Data;
 	using Infusion.SyneLin.Helpers;
 	using MEFedMVVM.ViewModelLocator;

@@ -117,7 +117,8 @@ namespace Infusion.SyneLin
 
         /// <summary>
         /// Opened as popup "Common.ProgressDialog" with a view model's ProgressJob as DataContext:
-        /// runs its work in the background, showing its ClientCallBack's messages.
+        /// runs its work in the background, showing its ClientCallBack's messages, with the cancel
+        /// panel where the job can stop.
         /// </summary>
         void ProgressDialog_Loaded(object sender, RoutedEventArgs e)
         {
@@ -125,6 +126,7 @@ namespace Infusion.SyneLin
             if (job != null)
             {
                 ClientCallBack = job.ClientCallBack;
+                IsCancellingEnabled = job.CanCancel;
                 StartJob(new ProgressWorkerDelegate(job.Work), true);
             }
         }

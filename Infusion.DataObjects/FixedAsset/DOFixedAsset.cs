@@ -10,8 +10,6 @@ namespace Infusion.DataObjects.FixedAsset
         private string description;
         private int fixedAssetTypeID;
         private int fixedAssetLocationID;
-        private DateTime? purchaseDate;
-        private double cost;
         private bool isMissing;
         private DateTime? lastSeenDate;
 
@@ -43,18 +41,6 @@ namespace Infusion.DataObjects.FixedAsset
         {
             get { return fixedAssetLocationID; }
             set { SetField(ref fixedAssetLocationID, value); }
-        }
-
-        public DateTime? PurchaseDate
-        {
-            get { return purchaseDate; }
-            set { SetField(ref purchaseDate, value); }
-        }
-
-        public double Cost
-        {
-            get { return cost; }
-            set { SetField(ref cost, value); }
         }
 
         /// <summary>Not found at its location by the last reconciliation.</summary>

@@ -1,5 +1,6 @@
 namespace Infusion.ViewModels
 {
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
     using Cinch;
@@ -64,7 +65,10 @@ namespace Infusion.ViewModels
             }
         }
 
-        /// <summary>Stores the Send flags under the progress dialog, which shows the server's progress.</summary>
+        /// <summary>
+        /// Stores the Send flags, one e-mail at a time, under the progress dialog, which shows the
+        /// server's progress; a cancel there stops it before the next e-mail and leaves Save on.
+        /// </summary>
         private void Save()
         {
             var emails = Emails.ToList();
@@ -76,12 +80,21 @@ namespace Infusion.ViewModels
                     progress = context;
                     context.UpdateIndeterminate(true);
                     context.UpdateStatus("Saving the e-mail queue");
-                    Server.SaveEmailQueueSendFlags(emails, callBack);
+                    foreach (DOEmailQueue email in emails.TakeWhile(x => !context.Canceled))
+                    {
+                        Server.SaveEmailQueueSendFlags(new List<DOEmailQueue> { email }, callBack);
+                    }
                 },
-                callBack));
+                callBack,
+                true));
             if (progress != null && progress.Error != null)
             {
                 _messageBoxService.ShowError(progress.Error.Message);
+                return;
+            }
+
+            if (progress != null && progress.Canceled)
+            {
                 return;
             }
 

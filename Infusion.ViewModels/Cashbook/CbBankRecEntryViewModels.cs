@@ -111,23 +111,9 @@ namespace Infusion.ViewModels
                 .Where(x => !IsBlank(x) || x.HasChildren)
                 .ToList();
             string what = IsPayment ? "payment" : "receipt";
-            string error = null;
-            if (string.IsNullOrWhiteSpace(Payee))
+            if (lines.Count == 0 || lines.Any(x => !IsComplete(x)))
             {
-                error = string.Format("Enter the payee of the {0}.", what);
-            }
-            else if (lines.Count == 0 || lines.Any(x => !IsComplete(x)))
-            {
-                error = "Each line needs a GL account, a tax group and an amount; a split line's parts must add up to it.";
-            }
-            else if (Total <= 0)
-            {
-                error = string.Format("The {0} must come to more than zero.", what);
-            }
-
-            if (error != null)
-            {
-                _messageBoxService.ShowInformation(error);
+                _messageBoxService.ShowInformation("Each line needs a GL account, a tax group and an amount; a split line's parts must add up to it.");
                 return;
             }
 
@@ -142,6 +128,7 @@ namespace Infusion.ViewModels
                 return;
             }
 
+            RemoveBlankChildren(lines);
             Server.SaveBankStatementLines(BankAccount.BankAccountID, lines, new int[0]);
             _messageBoxService.ShowInformation(string.Format("The {0} of {1:N2} on {2} is saved.", what, Total, BankAccount.BankAccountName));
             NewEntry();

@@ -274,6 +274,18 @@ namespace Infusion.ViewModels
             return line.TransactionGLAccountID <= 0 && line.Debit == 0 && line.Credit == 0;
         }
 
+        /// <summary>Drops the blank parts that the view keeps on split lines for entry, before they are saved.</summary>
+        protected static void RemoveBlankChildren(IEnumerable<DOFinBankStatementTran> lines)
+        {
+            foreach (DOFinBankStatementTran line in lines.Where(x => x.Children != null))
+            {
+                foreach (DOFinBankStatementTran blank in line.Children.Where(IsBlank).ToList())
+                {
+                    line.Children.Remove(blank);
+                }
+            }
+        }
+
         /// <summary>Whether the line has an account, a tax group and one amount, more than zero.</summary>
         protected static bool IsCoded(DOFinBankStatementTran line)
         {
@@ -421,6 +433,7 @@ namespace Infusion.ViewModels
                 return;
             }
 
+            RemoveBlankChildren(loadedLines);
             Server.SaveBankStatementLines(BankAccount.BankAccountID, loadedLines, deletedLineIDs.ToList());
             LoadStatementLines();
         }

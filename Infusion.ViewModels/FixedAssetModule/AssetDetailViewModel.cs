@@ -3,22 +3,19 @@ namespace Infusion.ViewModels.FixedAssetModule
     using System;
     using System.Collections.Generic;
     using Cinch;
-    using Infusion.CommonUtilities.Exceptions;
     using Infusion.DataObjects.FixedAsset;
-    using MEFedMVVM.ViewModelLocator;
 
     /// <summary>
     /// The detail form of an asset (AssetDetailView): a new one (AddMode) or one of the register
     /// (EditMode, its code fixed). Save and Cancel close it (CloseRequest true / false).
     /// </summary>
-    [ExportViewModel("AssetDetailViewModel")]
     public class AssetDetailViewModel : InfViewModelBase
     {
         /// <summary>A new asset.</summary>
         public AssetDetailViewModel()
         {
             CurrentViewMode = ViewMode.AddMode;
-            Asset = new DOFixedAsset { PurchaseDate = DateTime.Today };
+            Asset = new DOFixedAsset();
             Initialise();
         }
 
@@ -56,22 +53,7 @@ namespace Infusion.ViewModels.FixedAssetModule
 
         private void Save()
         {
-            if (string.IsNullOrWhiteSpace(Asset.AssetCode) || string.IsNullOrWhiteSpace(Asset.Description) || Asset.FixedAssetTypeID == 0 || Asset.FixedAssetLocationID == 0)
-            {
-                _messageBoxService.ShowInformation("Please enter the asset's code, description, type and location.");
-                return;
-            }
-
-            try
-            {
-                Server.SaveFixedAsset(Asset);
-            }
-            catch (ValidationException ex)
-            {
-                _messageBoxService.ShowInformation(ex.Message);
-                return;
-            }
-
+            Server.SaveFixedAsset(Asset);
             OnCloseActivePopUp(true);
         }
     }

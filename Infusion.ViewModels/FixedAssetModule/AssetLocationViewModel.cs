@@ -11,7 +11,7 @@ namespace Infusion.ViewModels.FixedAssetModule
     public class AssetLocationViewModel : AssetTreeViewModel<DOFixedAssetLocation>
     {
         public AssetLocationViewModel()
-            : base("FixedAsset.AssetLocationsExpand", "A location cannot be placed within itself or one of the locations within it.")
+            : base("FixedAsset.AssetLocationsExpand")
         {
             DisplayName = "Asset Locations";
             Load();

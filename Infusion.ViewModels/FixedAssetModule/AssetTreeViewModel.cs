@@ -10,20 +10,20 @@ namespace Infusion.ViewModels.FixedAssetModule
     /// A tree kept in order by Sequence (asset types, locations) that the user rearranges by drag
     /// and drop in its view. The view gives the moved item its new ParentID and Sequence and
     /// announces it (Reorder): the item moves in the bound tree at once, because the view reads the
-    /// tree's rows back straight after. The view then numbers every row in that order and sends
-    /// the whole list (Resequence), which is saved before the tree is reloaded.
+    /// tree's rows back straight after, and its new parent is saved, because a parent that was a
+    /// leaf is not expanded and so leaves the item out of those rows. The view then numbers every
+    /// row it shows in that order and sends the list (Resequence), which is saved before the tree
+    /// is reloaded.
     /// </summary>
     public abstract class AssetTreeViewModel<T> : InfViewModelBase
         where T : class, IDOSequence
     {
         private readonly string expandMessage;
-        private readonly string underItselfMessage;
         private ObservableCollection<T> topLevel;
 
-        protected AssetTreeViewModel(string expandMessage, string underItselfMessage)
+        protected AssetTreeViewModel(string expandMessage)
         {
             this.expandMessage = expandMessage;
-            this.underItselfMessage = underItselfMessage;
         }
 
         /// <summary>The top-level items; each holds its own children.</summary>
@@ -77,8 +77,8 @@ namespace Infusion.ViewModels.FixedAssetModule
 
         /// <summary>
         /// Moves the item under the parent its ParentID names, among its new siblings by Sequence
-        /// (after those of an equal one). Placing it under itself or one of its descendants, or
-        /// where Refusal says no, is refused with a message and its ParentID is put back.
+        /// (after those of an equal one), and saves its new parent. Where Refusal says no, the move
+        /// is refused with a message and its ParentID is put back.
         /// </summary>
         protected void Reorder(IDOSequence moved)
         {
@@ -91,7 +91,7 @@ namespace Infusion.ViewModels.FixedAssetModule
 
             T oldParent = ParentOf(item);
             T newParent = Find(TopLevel, ParentIdOf(item));
-            string refusal = IsWithin(newParent, item) ? underItselfMessage : Refusal(item, ParentIdOf(item));
+            string refusal = Refusal(item, ParentIdOf(item));
             if (refusal != null)
             {
                 _messageBoxService.ShowInformation(refusal);
@@ -109,6 +109,7 @@ namespace Infusion.ViewModels.FixedAssetModule
 
             siblings.Insert(index, item);
             SetParent(item, newParent);
+            SaveOrder(new List<T> { item });
         }
 
         /// <summary>Saves the order of the rows (this tree's, renumbered by the view) and reloads.</summary>
@@ -135,19 +136,6 @@ namespace Infusion.ViewModels.FixedAssetModule
             }
 
             return null;
-        }
-
-        private bool IsWithin(T node, T item)
-        {
-            for (T n = node; n != null; n = ParentOf(n))
-            {
-                if (n == item)
-                {
-                    return true;
-                }
-            }
-
-            return false;
         }
 
         private IList<T> Siblings(T parent)

@@ -14,7 +14,7 @@ namespace Infusion.ViewModels.FixedAssetModule
         private const string TopLevelMessage = "An Asset Type must have all Account GL Codes completed to be a top level Asset Type.";
 
         public AssetTypeViewModel()
-            : base("FixedAsset.AssetTypesExpand", "An Asset Type cannot be placed under itself or one of its own sub-types.")
+            : base("FixedAsset.AssetTypesExpand")
         {
             DisplayName = "Asset Types";
             Load();

@@ -36,12 +36,6 @@ namespace Infusion.ViewModels.FixedAssetModule
 
         private void Print()
         {
-            if (Labels.All(x => x.LabelQuantity.Quantity <= 0))
-            {
-                _messageBoxService.ShowInformation("There are no labels to print.");
-                return;
-            }
-
             int printed = Server.PrintFixedAssetLabels(Labels.ToList());
             _messageBoxService.ShowInformation(string.Format("{0} label(s) printed.", printed));
             Labels = new ObservableCollection<DOFixedAssetLabel>(Server.GetFixedAssetLabels());

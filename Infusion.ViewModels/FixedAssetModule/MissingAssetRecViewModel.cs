@@ -3,13 +3,11 @@ namespace Infusion.ViewModels.FixedAssetModule
     using System.Collections.ObjectModel;
     using Cinch;
     using Infusion.DataObjects.FixedAsset;
-    using MEFedMVVM.ViewModelLocator;
 
     /// <summary>
     /// The assets a reconciliation did not find (popup FixedAsset.MissingAssetRecView). Any found
     /// on a second look can still be ticked; Confirm records the count.
     /// </summary>
-    [ExportViewModel("MissingAssetRecViewModel")]
     public class MissingAssetRecViewModel : InfViewModelBase
     {
         public MissingAssetRecViewModel()

@@ -4,10 +4,8 @@ namespace Infusion.ViewModels.FixedAssetModule
     using System.Collections.Generic;
     using Cinch;
     using Infusion.DataObjects.FixedAsset;
-    using MEFedMVVM.ViewModelLocator;
 
     /// <summary>The start of an asset reconciliation (popup FixedAsset.StartReconciliationView): the location to count and the date.</summary>
-    [ExportViewModel("StartAssetReconciliationViewModel")]
     public class StartAssetReconciliationViewModel : InfViewModelBase
     {
         private DOFixedAssetLocation selectedLocation;

@@ -179,14 +179,16 @@ namespace Infusion.ViewModels
         {
             DOSalesLine line = SelectedLine;
             int index = line == null ? -1 : Lines.IndexOf(line);
-            if (index < 0 || index + offset < 0 || index + offset >= Lines.Count)
+
+            // The blank entry line stays last: it does not move, and no line moves below it.
+            int entryIndex = Lines.Count - 1;
+            if (index < 0 || index == entryIndex || index + offset < 0 || index + offset >= entryIndex)
             {
                 return;
             }
 
             Lines.Move(index, index + offset);
             SelectedLine = line;
-            EnsureEntryLine();
         }
 
         /// <summary>The note's title becomes the current line's description; a blank line becomes a note line.</summary>
@@ -229,11 +231,7 @@ namespace Infusion.ViewModels
         {
             DOSalesLine line = CurrentLine;
             decimal? cost = EnterNumber("Cost of " + line.Code, line.Cost);
-            if (cost < 0)
-            {
-                _messageBoxService.ShowInformation("A cost cannot be negative.");
-            }
-            else if (cost != null)
+            if (cost != null)
             {
                 line.Cost = cost.Value;
             }
@@ -323,11 +321,7 @@ namespace Infusion.ViewModels
         {
             DOSalesLine line = CurrentLine;
             decimal? discount = EnterNumber("Discount % of " + line.Code, line.DiscountPercent);
-            if (discount < 0 || discount > 100)
-            {
-                _messageBoxService.ShowInformation("A discount is a percentage from 0 to 100.");
-            }
-            else if (discount != null)
+            if (discount != null)
             {
                 line.DiscountPercent = discount.Value;
             }

@@ -3,7 +3,7 @@ using System.Windows;
 namespace Infusion.SyneLin.Helpers
 {
     using Cinch;
-        using Infusion.ViewModels;
+    using Infusion.ViewModels;
     using Infusion.ViewModels.Interfaces;
     using Infusion.SyneLin.AttachedProperties;
     using System;

@@ -1,8 +1,9 @@
 // Stand-in for the DataDynamics ActiveReports report designer (DataDynamics.ActiveReports.Design):
 // a plain WinForms editor of a report layout's text. It loads and saves the layout through streams,
 // keeps the report's dirty flag (set by an edit, cleared by a load or a save), and makes the tool
-// strips that the client arranges: a File menu (New, Open, Save, separator, Exit) and plain Edit,
-// Undo, Zoom, Format and Layout strips.
+// strips that the client arranges: a File menu (New, Open, Save, separator, Exit; its items do
+// nothing, as the client puts its own Save and Exit in their place) and plain Edit, Undo, Zoom,
+// Format and Layout strips.
 namespace DataDynamics.ActiveReports.Design
 {
     using System;
@@ -86,11 +87,11 @@ namespace DataDynamics.ActiveReports.Design
         {
             var file = new ToolStripMenuItem("&File");
             var saveImage = new Bitmap(16, 16);
-            file.DropDownItems.Add(new ToolStripMenuItem("&New", null, (s, e) => LoadReport(new MemoryStream())));
-            file.DropDownItems.Add(new ToolStripMenuItem("&Open...", null, (s, e) => OpenLayout()));
-            file.DropDownItems.Add(new ToolStripMenuItem("&Save...", saveImage, (s, e) => SaveLayoutAs()));
+            file.DropDownItems.Add(new ToolStripMenuItem("&New"));
+            file.DropDownItems.Add(new ToolStripMenuItem("&Open..."));
+            file.DropDownItems.Add(new ToolStripMenuItem("&Save...", saveImage));
             file.DropDownItems.Add(new ToolStripSeparator());
-            file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (s, e) => FindForm().Close()));
+            file.DropDownItems.Add(new ToolStripMenuItem("E&xit"));
             var menu = new MenuStrip();
             menu.Items.Add(file);
             return menu;
@@ -116,37 +117,9 @@ namespace DataDynamics.ActiveReports.Design
 
             return strip;
         }
-
-        private void OpenLayout()
-        {
-            using (var dialog = new OpenFileDialog { Filter = "Report layouts (*.rpx)|*.rpx" })
-            {
-                if (dialog.ShowDialog() == DialogResult.OK)
-                {
-                    using (Stream stream = dialog.OpenFile())
-                    {
-                        LoadReport(stream);
-                    }
-                }
-            }
-        }
-
-        private void SaveLayoutAs()
-        {
-            using (var dialog = new SaveFileDialog { Filter = "Report layouts (*.rpx)|*.rpx" })
-            {
-                if (dialog.ShowDialog() == DialogResult.OK)
-                {
-                    using (Stream stream = dialog.OpenFile())
-                    {
-                        SaveReport(stream);
-                    }
-                }
-            }
-        }
     }
 
-    /// <summary>Shows the report of the designer it is attached to.</summary>
+    /// <summary>Holds the designer it is attached to; the stand-in shows nothing.</summary>
     public class ReportExplorer : UserControl
     {
         public Designer ReportDesigner { get; set; }

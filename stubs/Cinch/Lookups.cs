@@ -44,7 +44,7 @@ namespace Cinch
         WorkspaceData WorkSpaceContextualData { get; set; }
     }
 
-    /// <summary>Views registered by name, created on demand.</summary>
+    /// <summary>Views registered by name.</summary>
     public static class ViewResolver
     {
         private static readonly Dictionary<string, Type> views = new Dictionary<string, Type>();
@@ -61,17 +61,6 @@ namespace Cinch
                     }
                 }
             }
-        }
-
-        public static object CreateView(string viewName)
-        {
-            Type type;
-            if (!views.TryGetValue(viewName, out type))
-            {
-                throw new ArgumentException(string.Format("No view is registered under '{0}'.", viewName));
-            }
-
-            return Activator.CreateInstance(type);
         }
     }
 

@@ -1,3 +1,5 @@
+// The behaviours part of the business server stand-in: the e-mail queue, the lookup lists and the
+// custom fields from Data/Behaviours.xml, with the row store the tools share; saved rows are kept for the run.
 namespace BusinessServer
 {
     using System;
@@ -6,7 +8,6 @@ namespace BusinessServer
     using System.Linq;
     using System.Xml.Linq;
     using Infusion.CommonUtilities;
-    using Infusion.CommonUtilities.Exceptions;
     using Infusion.DataObjects;
 
     /// <summary>
@@ -34,10 +35,10 @@ namespace BusinessServer
 
         public void SaveEmailQueueSendFlags(IList<DOEmailQueue> emails, ClientCallBack callBack)
         {
-            for (int i = 0; i < emails.Count; i++)
+            foreach (DOEmailQueue email in emails)
             {
-                callBack.ReportProgress(string.Format("Saving e-mail {0} of {1}", i + 1, emails.Count));
-                KeptRow("Behaviours", "Email", emails[i].Id).SetAttributeValue("Send", emails[i].Send);
+                callBack.ReportProgress("Saving the e-mail to " + email.Recipient);
+                KeptRow("Behaviours", "Email", email.Id).SetAttributeValue("Send", email.Send);
             }
         }
 
@@ -159,13 +160,7 @@ namespace BusinessServer
 
         private XElement KeptRow(string file, string kind, int id)
         {
-            XElement row = KeptRows(file, kind).FirstOrDefault(x => (int)x.Attribute("Id") == id);
-            if (row == null)
-            {
-                throw new ValidationException(string.Format("The record {0} no longer exists.", id));
-            }
-
-            return row;
+            return KeptRows(file, kind).Single(x => (int)x.Attribute("Id") == id);
         }
 
         /// <summary>The row of the id; for an id of no row (a record not saved before), a new row with the next id.</summary>

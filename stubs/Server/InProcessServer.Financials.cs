@@ -52,7 +52,9 @@ namespace BusinessServer
             double variance = Variance(posted);
             if (variance != 0)
             {
-                throw new ValidationException(string.Format("The journal does not balance: its debits exceed its credits by {0:N2}.", variance));
+                throw new ValidationException(string.Format(
+                    "The journal does not balance: its {0} exceed its {1} by {2:N2}.",
+                    variance > 0 ? "debits" : "credits", variance > 0 ? "credits" : "debits", Math.Abs(variance)));
             }
 
             int number = finTransactions.Select(x => x.Reference).Distinct().Count(x => x.StartsWith("JNL", StringComparison.Ordinal)) + 1;

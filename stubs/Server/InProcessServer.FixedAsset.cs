@@ -4,7 +4,6 @@ namespace BusinessServer
 {
     using System;
     using System.Collections.Generic;
-    using System.Globalization;
     using System.Linq;
     using System.Xml.Linq;
     using Infusion.CommonUtilities.Exceptions;
@@ -71,11 +70,6 @@ namespace BusinessServer
         public void SaveFixedAsset(DOFixedAsset asset)
         {
             LoadFixedAssets();
-            if (assets.Any(x => x.FixedAssetID != asset.FixedAssetID && string.Equals(x.AssetCode, asset.AssetCode.Trim(), StringComparison.OrdinalIgnoreCase)))
-            {
-                throw new ValidationException(string.Format("The asset code {0} is used by another asset.", asset.AssetCode.Trim()));
-            }
-
             DOFixedAsset stored = assets.SingleOrDefault(x => x.FixedAssetID == asset.FixedAssetID);
             if (stored == null)
             {
@@ -84,12 +78,10 @@ namespace BusinessServer
                 asset.FixedAssetID = stored.FixedAssetID;
             }
 
-            stored.AssetCode = asset.AssetCode.Trim();
+            stored.AssetCode = asset.AssetCode;
             stored.Description = asset.Description;
             stored.FixedAssetTypeID = asset.FixedAssetTypeID;
             stored.FixedAssetLocationID = asset.FixedAssetLocationID;
-            stored.PurchaseDate = asset.PurchaseDate;
-            stored.Cost = asset.Cost;
         }
 
         public List<DOFixedAssetLabel> GetFixedAssetLabels()
@@ -178,9 +170,7 @@ namespace BusinessServer
                 AssetCode = (string)x.Attribute("Code"),
                 Description = (string)x.Attribute("Description"),
                 FixedAssetTypeID = (int)x.Attribute("TypeID"),
-                FixedAssetLocationID = (int)x.Attribute("LocationID"),
-                PurchaseDate = DateTime.Parse((string)x.Attribute("PurchaseDate"), CultureInfo.InvariantCulture),
-                Cost = (double)x.Attribute("Cost")
+                FixedAssetLocationID = (int)x.Attribute("LocationID")
             }).ToList();
             labelledAssets = new HashSet<int>(assetRows.Where(x => (bool)x.Attribute("Labelled")).Select(x => (int)x.Attribute("ID")));
         }
@@ -221,8 +211,6 @@ namespace BusinessServer
                 Description = x.Description,
                 FixedAssetTypeID = x.FixedAssetTypeID,
                 FixedAssetLocationID = x.FixedAssetLocationID,
-                PurchaseDate = x.PurchaseDate,
-                Cost = x.Cost,
                 IsMissing = x.IsMissing,
                 LastSeenDate = x.LastSeenDate,
                 AssetTypeDescription = type == null ? null : type.Description,

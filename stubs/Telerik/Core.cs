@@ -19,11 +19,6 @@ namespace Telerik.Windows
             : base(ClrEvent)
         {
         }
-
-        public RadRoutedEventArgs(RoutedEvent routedEvent, object source)
-            : base(routedEvent ?? ClrEvent, source)
-        {
-        }
     }
 }
 

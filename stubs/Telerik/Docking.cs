@@ -1,6 +1,7 @@
 // Stand-in for the Telerik RadControls for WPF docking: RadDocking (its split containers side by side),
 // RadSplitContainer, RadPaneGroup (a tab control), RadPane and RadDocumentPane (tabs), ToolWindow (the window of
-// a floating pane), the docking events and DockingLogicalTreeHelper. Panes are not dragged to dock.
+// a floating pane), the docking events and DockingLogicalTreeHelper. Panes are not dragged to dock; a double
+// click on a pane's tab floats it, as dragging it out would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,7 +141,7 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    /// <summary>A pane: a tab of its group. A middle click closes it when CanUserClose.</summary>
+    /// <summary>A pane: a tab of its group. A middle click closes it when CanUserClose; a double click floats it when CanFloat.</summary>
     public class RadPane : TabItem
     {
         public static readonly DependencyProperty TitleProperty =
@@ -210,6 +211,17 @@ namespace Telerik.Windows.Controls
             {
                 e.Handled = true;
                 Docking.Close(this);
+            }
+        }
+
+        /// <summary>A double click on the tab floats the pane (the tab is the pane's own visual; the group shows its content).</summary>
+        protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            if (e.ChangedButton == MouseButton.Left && CanFloat && !IsFloating)
+            {
+                e.Handled = true;
+                MakeFloatingDockable();
             }
         }
     }

@@ -22,11 +22,13 @@ namespace Telerik.Windows.Controls.GridView
     /// <summary>
     /// A DataGrid whose columns are GridViewColumns and rows GridViewRows. A cell edit raises BeginningEdit,
     /// CellValidating and CellEditEnded; committing a row raises RowValidating, then RowEditEnded. The filter,
-    /// sort and group descriptors apply to Items.
+    /// sort and group descriptors apply to Items. Where ShowGroupPanel, a column header's context menu stands in for
+    /// the group panel.
     /// </summary>
     public abstract partial class GridViewDataControl : DataGrid
     {
         private static readonly ControlTemplate GridTemplate = CreateTemplate();
+        private readonly HashSet<GroupDescriptor> refusedGroups = new HashSet<GroupDescriptor>();
         private bool dataLoadedPending;
 
         static GridViewDataControl()
@@ -102,8 +104,8 @@ namespace Telerik.Windows.Controls.GridView
 
         public ObservableCollection<GridViewTableDefinition> ChildTableDefinitions { get; } = new ObservableCollection<GridViewTableDefinition>();
 
-        /// <summary>Kept; the stand-in has no group panel.</summary>
-        public bool ShowGroupPanel { get; set; }
+        /// <summary>Where true, a column header's context menu groups by its column or clears the grouping.</summary>
+        public bool ShowGroupPanel { get; set; } = true;
 
         public IKeyboardCommandProvider KeyboardCommandProvider { get; set; }
 
@@ -238,14 +240,35 @@ namespace Telerik.Windows.Controls.GridView
             }
         }
 
-        /// <summary>Typing on a cell starts its edit with the text typed.</summary>
-        protected override void OnTextInput(TextCompositionEventArgs e)
+        /// <summary>Where ShowGroupPanel, a right click on a column header opens its grouping menu.</summary>
+        protected override void OnMouseRightButtonUp(MouseButtonEventArgs e)
         {
-            base.OnTextInput(e);
-            if (!e.Handled && e.Text.Length > 0 && !char.IsControl(e.Text[0]) && base.CurrentCell.Column is GridViewColumn)
+            base.OnMouseRightButtonUp(e);
+            DependencyObject header = e.OriginalSource as DependencyObject;
+            while (header != null && !(header is DataGridColumnHeader))
             {
-                e.Handled = BeginEdit(e);
+                header = ParentOfTypeExtensions.GetParent(header);
             }
+
+            GridViewColumn column = (header as DataGridColumnHeader)?.Column as GridViewColumn;
+            if (e.Handled || !ShowGroupPanel || !Columns.Contains(column))
+            {
+                return;
+            }
+
+            string member = column.MemberPath;
+            MenuItem group = new MenuItem { Header = "Group by this column", IsEnabled = member != null && GroupDescriptors.All(g => g.Member != member) };
+            group.Click += (s, a) => GroupDescriptors.Add(new GroupDescriptor { Member = member });
+            MenuItem clear = new MenuItem { Header = "Clear grouping", IsEnabled = GroupDescriptors.Count > 0 };
+            clear.Click += (s, a) =>
+            {
+                while (GroupDescriptors.Count > 0)
+                {
+                    GroupDescriptors.RemoveAt(GroupDescriptors.Count - 1);
+                }
+            };
+            new ContextMenu { Items = { group, clear }, PlacementTarget = (UIElement)header, IsOpen = true };
+            e.Handled = true;
         }
 
         protected override void OnExecutedDelete(ExecutedRoutedEventArgs e)
@@ -316,8 +339,10 @@ namespace Telerik.Windows.Controls.GridView
             return new ControlTemplate(typeof(GridViewDataControl)) { VisualTree = border };
         }
 
+        /// <summary>A descriptor whose Place a handler cancelled stays out of the rows' grouping while it is kept.</summary>
         private void OnGroupDescriptorsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            refusedGroups.IntersectWith(GroupDescriptors);
             foreach (GroupDescriptor descriptor in e.OldItems ?? new GroupDescriptor[0])
             {
                 Grouping?.Invoke(this, new GridViewGroupingEventArgs { Source = this, Action = GroupingEventAction.Remove, GroupDescriptor = descriptor });
@@ -326,13 +351,17 @@ namespace Telerik.Windows.Controls.GridView
             Items.GroupDescriptions.Clear();
             foreach (GroupDescriptor descriptor in GroupDescriptors)
             {
-                GridViewGroupingEventArgs args = new GridViewGroupingEventArgs { Source = this, Action = GroupingEventAction.Place, GroupDescriptor = descriptor };
                 if (e.NewItems != null && e.NewItems.Contains(descriptor))
                 {
+                    GridViewGroupingEventArgs args = new GridViewGroupingEventArgs { Source = this, Action = GroupingEventAction.Place, GroupDescriptor = descriptor };
                     Grouping?.Invoke(this, args);
+                    if (args.Cancel)
+                    {
+                        refusedGroups.Add(descriptor);
+                    }
                 }
 
-                if (!args.Cancel)
+                if (!refusedGroups.Contains(descriptor))
                 {
                     Items.GroupDescriptions.Add(new PropertyGroupDescription(descriptor.Member));
                 }

@@ -73,20 +73,10 @@ namespace Telerik.Windows.Controls
         {
             GridViewCell cell = (GridViewCell)editingElement;
             cell.OldValue = GridViewDataControl.Eval(ValueBinding, cell.DataContext);
-            TextCompositionEventArgs typed = editingEventArgs as TextCompositionEventArgs;
             cell.Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() =>
             {
                 cell.MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
-                TextBox box = Keyboard.FocusedElement as TextBox;
-                if (box != null && typed != null)
-                {
-                    box.Text = typed.Text;
-                    box.CaretIndex = box.Text.Length;
-                }
-                else
-                {
-                    box?.SelectAll();
-                }
+                (Keyboard.FocusedElement as TextBox)?.SelectAll();
             }));
             return cell.OldValue;
         }

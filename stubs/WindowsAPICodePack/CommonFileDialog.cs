@@ -6,10 +6,8 @@ using System.Windows.Forms;
 
 namespace Microsoft.WindowsAPICodePack.Dialogs
 {
-    public abstract class CommonFileDialog : IDisposable
+    public abstract class CommonFileDialog
     {
-        private bool disposed;
-
         internal CommonFileDialog()
         {
         }
@@ -33,9 +31,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         /// <summary>Shows the dialog modally, owned by the active window.</summary>
         public CommonFileDialogResult ShowDialog()
         {
-            if (disposed)
-                throw new ObjectDisposedException(GetType().Name);
-
             using (CommonDialog dialog = CreateDialog())
             {
                 if (dialog.ShowDialog() != DialogResult.OK)
@@ -43,11 +38,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
                 FileName = ChosenPath(dialog);
                 return CommonFileDialogResult.Ok;
             }
-        }
-
-        public void Dispose()
-        {
-            disposed = true;
         }
 
         internal abstract CommonDialog CreateDialog();

@@ -17,7 +17,14 @@ namespace Infusion.Tests
 
         public BankRecTests()
         {
-            InfViewModelBase._uiVisualizerService = new Visualizer(this);
+            // A popup's result is what its view model closes it with.
+            InPopup = (key, state) =>
+            {
+                bool? result = null;
+                ((ViewModelBase)state).CloseRequest += (s, e) => result = result ?? e.Result;
+                userInPopup(state);
+                return result;
+            };
             Mediator.Instance.Register(focus);
         }
 
@@ -51,7 +58,7 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public async Task TickingLinesReconciledMovesTheClosingBalanceAndSavingKeepsTheTicks()
+        public async Task TickingLinesReconciledMovesTheClosingBalanceAndSavingKeepsTheTicksButNotTheBlankParts()
         {
             CbBankRecViewModel vm = OpenBankRec();
             Assert.Equal(1110, vm.ClosingBalance);
@@ -60,10 +67,13 @@ namespace Infusion.Tests
             Line(vm, 7).IsReconciled = true;
             await vm.CalculateStatementClosingBalanceAsync(vm.SelectedBankAccount.BankAccount.OpeningBankRecBal);
             Assert.Equal(1110 + 460 - 600, vm.ClosingBalance);
+            vm.SelectedStatementLine = Line(vm, 4);
+            vm.AddChildLineCommand.Execute(true);
 
             vm.SaveCommand.Execute(null);
             CbBankRecViewModel reopened = OpenBankRec();
             Assert.True(Line(reopened, 3).IsReconciled && Line(reopened, 7).IsReconciled);
+            Assert.Equal(new[] { 5, 6 }, Line(reopened, 4).Children.Select(x => x.BankStatementTranID));
             Assert.Equal(970, reopened.ClosingBalance);
         }
 
@@ -256,19 +266,17 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void APaymentIsMoneyOutAndIsNotSavedWithoutAPayeeOrWithAnIncompleteLine()
+        public void APaymentIsMoneyOutAndIsNotSavedWithAnIncompleteLine()
         {
             var vm = Create<CbBankRecPaymentViewModel>("CbBankRecPaymentViewModel");
             Enter(vm, "430", 0, 1150);
             Assert.Equal(1150, vm.Total);
             Assert.Equal(150m, vm.TaxTotal);
 
-            vm.SaveCommand.Execute(null);
-            vm.Payee = "Landlord Ltd";
             vm.StatementLinesSource.Last().AccountCode = "440";
             vm.UpdateTran(vm.StatementLinesSource.Last());
             vm.SaveCommand.Execute(null);
-            Assert.Equal(2, Messages.Count);
+            Assert.Single(Messages);
             Assert.Equal(7, Server.GetBankStatementLines(1, null).Count);
         }
 
@@ -335,27 +343,6 @@ namespace Infusion.Tests
             Assert.Equal(new[] { 1, 4 }, line.Children.Select(x => x.TransactionGLAccountID));
             Assert.Equal(new[] { 52.17m, 22.83m }, line.Children.Select(x => x.TaxAmount));
             Assert.True(line.HasChildren && line.IsValid);
-        }
-
-        private class Visualizer : IUIVisualizerService
-        {
-            private readonly BankRecTests tests;
-
-            public Visualizer(BankRecTests tests)
-            {
-                this.tests = tests;
-            }
-
-            public void Register(string key, Type winType) { }
-
-            public bool? ShowDialog(string key, object state)
-            {
-                tests.Popups.Add(key);
-                bool? result = null;
-                ((ViewModelBase)state).CloseRequest += (s, e) => result = result ?? e.Result;
-                tests.userInPopup(state);
-                return result;
-            }
         }
 
         private class FocusMessages

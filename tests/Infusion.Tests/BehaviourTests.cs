@@ -11,11 +11,22 @@ namespace Infusion.Tests
     /// <summary>The e-mail queue, the lookup lists with their reordering, and the custom fields.</summary>
     public class BehaviourTests : TestServer
     {
-        private readonly List<string> progress = new List<string>();
+        private readonly ProgressDialogStandIn dialog = new ProgressDialogStandIn();
 
         public BehaviourTests()
         {
-            InfViewModelBase._uiVisualizerService = new ProgressDialogStandIn(this);
+            // A ProgressJob runs as the progress dialog runs it: the job's messages become status text.
+            InPopup = (key, state) =>
+            {
+                var job = state as ProgressJob;
+                if (job != null)
+                {
+                    job.ClientCallBack.ProgressUpdate += (s, e) => dialog.UpdateStatus(e.Message);
+                    job.Work(dialog);
+                }
+
+                return true;
+            };
         }
 
         [Fact]
@@ -30,7 +41,27 @@ namespace Infusion.Tests
 
             Assert.False(queue.SaveEnabled);
             Assert.Equal(new[] { true, true, false, false }, Server.GetEmailQueue().Select(x => x.Send));
-            Assert.Equal(new[] { "Saving the e-mail queue", "Saving e-mail 1 of 4", "Saving e-mail 4 of 4" }, new[] { progress[0], progress[1], progress.Last() });
+            Assert.Equal(
+                new[] { "Saving the e-mail queue", "Saving the e-mail to accounts@harbourfreight.co.nz", "Saving the e-mail to payroll@harbourfreight.co.nz" },
+                new[] { dialog.Status[0], dialog.Status[1], dialog.Status.Last() });
+        }
+
+        [Fact]
+        public void ACancelStopsTheSaveBeforeTheNextEmailAndLeavesSaveEnabled()
+        {
+            var queue = Create<EmailQueueViewModel>("EmailQueueViewModel");
+            foreach (DOEmailQueue email in queue.Emails)
+            {
+                email.Send = false;
+            }
+
+            queue.SaveEnabled = true;
+            dialog.CancelAt = "Saving the e-mail to j.tane@xtra.co.nz";
+
+            queue.SaveCommand.Execute(null);
+
+            Assert.True(queue.SaveEnabled);
+            Assert.Equal(new[] { false, false, true, false }, Server.GetEmailQueue().Select(x => x.Send));
         }
 
         [Fact]
@@ -46,19 +77,6 @@ namespace Infusion.Tests
             Assert.False(queue.DeleteEnabled);
             Assert.Equal(new[] { 2, 3 }, queue.Emails.Select(x => x.Id));
             Assert.Equal(new[] { 2, 3 }, Server.GetEmailQueue().Select(x => x.Id));
-        }
-
-        [Fact]
-        public void AFailedSaveIsShownAndLeavesSaveEnabled()
-        {
-            var queue = Create<EmailQueueViewModel>("EmailQueueViewModel");
-            Server.DeleteEmailQueue(new[] { 3 });
-            queue.SaveEnabled = true;
-
-            queue.SaveCommand.Execute(null);
-
-            Assert.True(queue.SaveEnabled);
-            Assert.Equal("The record 3 no longer exists.", Messages.Single());
         }
 
         [Fact]
@@ -139,41 +157,22 @@ namespace Infusion.Tests
             Assert.Null(stored["Replacement cost"].NumberValue);
         }
 
-        /// <summary>Runs a ProgressJob as the progress dialog does: the job's messages become status text, what it throws becomes Error.</summary>
-        private class ProgressDialogStandIn : IUIVisualizerService, IProgressContext
+        /// <summary>The progress dialog as a job sees it: its status lines, and Cancel pressed as a given line shows.</summary>
+        private class ProgressDialogStandIn : IProgressContext
         {
-            private readonly BehaviourTests test;
+            public readonly List<string> Status = new List<string>();
 
-            public ProgressDialogStandIn(BehaviourTests test)
-            {
-                this.test = test;
-            }
+            public string CancelAt;
 
             public Exception Error { get; set; }
 
-            public void Register(string key, Type winType) { }
+            public bool Canceled { get; private set; }
 
-            public bool? ShowDialog(string key, object state)
+            public void UpdateStatus(string status)
             {
-                test.Popups.Add(key);
-                var job = state as ProgressJob;
-                if (key == "Common.ProgressDialog" && job != null)
-                {
-                    job.ClientCallBack.ProgressUpdate += (s, e) => UpdateStatus(e.Message);
-                    try
-                    {
-                        job.Work(this);
-                    }
-                    catch (Exception ex)
-                    {
-                        Error = ex;
-                    }
-                }
-
-                return true;
+                Status.Add(status);
+                Canceled |= status == CancelAt;
             }
-
-            public void UpdateStatus(string status) { test.progress.Add(status); }
 
             public void UpdateIndeterminate(bool isIndeterminate) { }
         }

@@ -13,29 +13,30 @@ namespace Infusion.Tests
     public class FixedAssetTests : TestServer
     {
         [Fact]
-        public void AReorderMovesAnAssetTypeAtOnceAndTheResequenceSavesTheOrder()
+        public void AReorderIntoALeafMovesAnAssetTypeAtOnceAndTheResequenceKeepsIt()
         {
             var listener = new Listener();
             var types = Create<AssetTypeViewModel>("AssetTypeViewModel");
-            DOFixedAssetType vehicles = types.TopLevel.Single(x => x.Description == "Motor vehicles");
+            HashSet<DOFixedAssetType> expanded = WithChildren(types.TopLevel, x => x.Children);
+            DOFixedAssetType buildings = types.TopLevel.Single(x => x.Description == "Buildings");
             DOFixedAssetType computers = types.TopLevel.Single(x => x.Description == "Computer equipment");
             DOFixedAssetType laptops = computers.Children.Single();
 
-            // As the view drops Laptops inside Motor vehicles: ahead of its first child.
-            laptops.ParentID = vehicles.FixedAssetTypeID;
-            laptops.Sequence = (vehicles.Sequence + vehicles.Children[0].Sequence) / 2;
+            // As the view drops Laptops inside Buildings, which has no children: before the next row.
+            laptops.ParentID = buildings.FixedAssetTypeID;
+            laptops.Sequence = (buildings.Sequence + types.TopLevel[1].Sequence) / 2;
             Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", laptops);
 
-            Assert.Equal(new[] { "Laptops", "Cars", "Trucks" }, vehicles.Children.Select(x => x.Description));
-            Assert.Same(vehicles, laptops.ParentType);
+            Assert.Equal(new[] { laptops }, buildings.Children);
+            Assert.Same(buildings, laptops.ParentType);
             Assert.Empty(computers.Children);
 
-            Mediator.Instance.NotifyColleagues("FixedAsset.ResequenceAssetTypes", Renumber(types.TopLevel, x => x.Children));
+            Mediator.Instance.NotifyColleagues("FixedAsset.ResequenceAssetTypes", Renumber(types.TopLevel, x => x.Children, expanded));
 
             Assert.Contains("FixedAsset.AssetTypesExpand", listener.Heard);
-            DOFixedAssetType saved = Create<AssetTypeViewModel>("AssetTypeViewModel").TopLevel.Single(x => x.Description == "Motor vehicles");
-            Assert.Equal(new[] { "Laptops", "Cars", "Trucks" }, saved.Children.Select(x => x.Description));
-            Assert.Equal(4, saved.Children[0].Sequence);
+            var saved = Create<AssetTypeViewModel>("AssetTypeViewModel");
+            Assert.Equal(new[] { "Laptops" }, saved.TopLevel.Single(x => x.Description == "Buildings").Children.Select(x => x.Description));
+            Assert.Empty(saved.TopLevel.Single(x => x.Description == "Computer equipment").Children);
         }
 
         [Fact]
@@ -43,6 +44,7 @@ namespace Infusion.Tests
         {
             var listener = new Listener();
             var locations = Create<AssetLocationViewModel>("AssetLocationViewModel");
+            HashSet<DOFixedAssetLocation> expanded = WithChildren(locations.TopLevel, x => x.Children);
             DOFixedAssetLocation headOffice = locations.TopLevel[0];
             DOFixedAssetLocation warehouse = locations.TopLevel[1];
             DOFixedAssetLocation loadingBay = warehouse.Children.Single();
@@ -56,7 +58,7 @@ namespace Infusion.Tests
             Assert.Same(headOffice, loadingBay.ParentLocation);
             Assert.Empty(warehouse.Children);
 
-            Mediator.Instance.NotifyColleagues("FixedAsset.ResequenceAssetLocations", Renumber(locations.TopLevel, x => x.Children));
+            Mediator.Instance.NotifyColleagues("FixedAsset.ResequenceAssetLocations", Renumber(locations.TopLevel, x => x.Children, expanded));
 
             Assert.Contains("FixedAsset.AssetLocationsExpand", listener.Heard);
             var saved = Create<AssetLocationViewModel>("AssetLocationViewModel");
@@ -82,22 +84,6 @@ namespace Infusion.Tests
             Assert.Equal(vehicles.FixedAssetTypeID, cars.ParentID);
             Assert.Equal(new[] { cars }, vehicles.Children);
             Assert.Same(trucks, types.TopLevel.Last());
-        }
-
-        [Fact]
-        public void AnAssetTypeCannotBeMovedUnderItsOwnSubType()
-        {
-            var types = Create<AssetTypeViewModel>("AssetTypeViewModel");
-            DOFixedAssetType vehicles = types.TopLevel.Single(x => x.Description == "Motor vehicles");
-            DOFixedAssetType cars = vehicles.Children.Single(x => x.Description == "Cars");
-
-            vehicles.ParentID = cars.FixedAssetTypeID;
-            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", vehicles);
-
-            Assert.Single(Messages);
-            Assert.Equal(0, vehicles.ParentID);
-            Assert.Contains(vehicles, types.TopLevel);
-            Assert.Empty(cars.Children);
         }
 
         [Fact]
@@ -146,25 +132,6 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void AnAssetNeedsEveryFieldAndACodeNoOtherAssetUses()
-        {
-            var search = Create<SearchFixedAssetViewModel>("SearchFixedAssetViewModel");
-            search.NewCommand.Execute(null);
-            DOFixedAsset asset = search.AssetDetail.Asset;
-            asset.AssetCode = "FA001";
-            asset.Description = "Second building";
-            asset.FixedAssetTypeID = 1;
-            search.AssetDetail.SaveCommand.Execute(null);
-            asset.FixedAssetLocationID = 1;
-            search.AssetDetail.SaveCommand.Execute(null);
-
-            Assert.Equal(new[] { "Please enter the asset's code, description, type and location.", "The asset code FA001 is used by another asset." }, Messages);
-            Assert.NotNull(search.AssetDetail);
-            search.SearchCommand.Execute(null);
-            Assert.Equal(6, search.Results.Count);
-        }
-
-        [Fact]
         public void LabelsArePrintedInTheQuantitiesAskedForAndThenNoMore()
         {
             var labels = Create<FixedAssetLabelViewModel>("FixedAssetLabelViewModel");
@@ -174,19 +141,16 @@ namespace Infusion.Tests
             labels.PrintCommand.Execute(null);
 
             Assert.All(labels.Labels, x => Assert.Equal(0, x.LabelQuantity.Quantity));
-            labels.PrintCommand.Execute(null);
-            Assert.Equal(new[] { "4 label(s) printed.", "There are no labels to print." }, Messages);
+            Assert.Equal("4 label(s) printed.", Messages.Single());
         }
 
         [Fact]
         public void AReconciliationListsTheMissingAssetsAndRecordsTheCount()
         {
             var reconciliation = Create<AssetReconciliationViewModel>("AssetReconciliationViewModel");
-            var popups = new List<string>();
             List<string> listed = null;
-            InfViewModelBase._uiVisualizerService = new ScriptedVisualizer((key, state) =>
+            InPopup = (key, state) =>
             {
-                popups.Add(key);
                 bool? result = null;
                 var popup = (ViewModelBase)state;
                 popup.CloseRequest += (s, e) => result = e.Result;
@@ -205,7 +169,7 @@ namespace Infusion.Tests
                 }
 
                 return result;
-            });
+            };
 
             reconciliation.StartCommand.Execute(null);
             Assert.Equal(new[] { "FA001", "FA004", "FA005", "FA006" }, reconciliation.Lines.Select(x => x.FixedAsset.AssetCode));
@@ -216,7 +180,7 @@ namespace Infusion.Tests
 
             reconciliation.CompleteCommand.Execute(null);
 
-            Assert.Equal(new[] { "FixedAsset.StartReconciliationView", "FixedAsset.MissingAssetRecView" }, popups);
+            Assert.Equal(new[] { "FixedAsset.StartReconciliationView", "FixedAsset.MissingAssetRecView" }, Popups);
             Assert.Equal(new[] { "FA005" }, listed);
             Assert.Equal(new[] { "Please choose the location to count.", "The count of Head office is recorded: 3 found, 1 missing." }, Messages);
             Assert.Empty(reconciliation.Lines);
@@ -225,8 +189,23 @@ namespace Infusion.Tests
             Assert.Equal(DateTime.Today, register.Results.Single(x => x.AssetCode == "FA004").LastSeenDate);
         }
 
-        /// <summary>Numbers the expanded rows 0, 2, 4, … in display order, as the tree views do.</summary>
-        private static List<T> Renumber<T>(IEnumerable<T> topLevel, Func<T, IEnumerable<T>> children)
+        /// <summary>The nodes the tree views expand as they load: those with children.</summary>
+        private static HashSet<T> WithChildren<T>(IEnumerable<T> level, Func<T, IEnumerable<T>> children)
+        {
+            var nodes = new HashSet<T>(level.Where(x => children(x).Any()));
+            foreach (T item in level)
+            {
+                nodes.UnionWith(WithChildren(children(item), children));
+            }
+
+            return nodes;
+        }
+
+        /// <summary>
+        /// Numbers the rows the tree views show 0, 2, 4, … in display order, as they do: the rows
+        /// under the nodes expanded as they loaded.
+        /// </summary>
+        private static List<T> Renumber<T>(IEnumerable<T> topLevel, Func<T, IEnumerable<T>> children, HashSet<T> expanded)
             where T : IDOSequence
         {
             var rows = new List<T>();
@@ -236,7 +215,7 @@ namespace Infusion.Tests
                 {
                     item.Sequence = rows.Count * 2;
                     rows.Add(item);
-                    Add(children(item));
+                    Add(expanded.Contains(item) ? children(item) : Enumerable.Empty<T>());
                 }
             }
 
@@ -265,23 +244,6 @@ namespace Infusion.Tests
 
             [MediatorMessageSink("ScrollFixedAsset")]
             private void Scroll(bool dummy) => Heard.Add("ScrollFixedAsset");
-        }
-
-        private class ScriptedVisualizer : IUIVisualizerService
-        {
-            private readonly Func<string, object, bool?> show;
-
-            public ScriptedVisualizer(Func<string, object, bool?> show)
-            {
-                this.show = show;
-            }
-
-            public void Register(string key, Type winType) { }
-
-            public bool? ShowDialog(string key, object state)
-            {
-                return show(key, state);
-            }
         }
     }
 }

@@ -2,8 +2,11 @@ namespace Infusion.Tests
 {
     using System;
     using System.Diagnostics;
+    using System.IO;
+    using System.Reflection;
     using System.Threading;
     using Cinch;
+    using Infusion.CommonUtilities.Helpers;
     using Infusion.ViewModels;
     using Infusion.ViewModels.ViewModels.Setup.System;
     using Xunit;
@@ -47,7 +50,7 @@ namespace Infusion.Tests
             var main = Create<MainWindowViewModel>("MainWindowViewModel");
 
             main.OpenWorkspaceCommand.Execute("SystemMainViewModel");
-            main.OpenWorkspaceCommand.Execute("StartupViewModel");
+            main.OpenWorkspaceCommand.Execute("ManageStandardNotesViewModel");
             ViewModelBase setup = main.Workspaces[0];
             main.OpenWorkspaceCommand.Execute("SystemMainViewModel");
 
@@ -112,6 +115,15 @@ namespace Infusion.Tests
             {
                 Trace.Listeners.Remove(listener);
             }
+        }
+
+        [Fact]
+        public void AMissingAssemblyFoundWhileLoadingTypesIsFoundForTheLog()
+        {
+            var missing = new FileNotFoundException("BusinessServer.dll");
+            var loading = new ReflectionTypeLoadException(new Type[] { null }, new Exception[] { missing });
+
+            Assert.Same(missing, ExceptionHelper.GetException(loading, typeof(FileNotFoundException)));
         }
 
         private MainWindowViewModel SignedInMainWindow()

@@ -17,6 +17,9 @@ namespace Infusion.Tests
         protected readonly List<string> Messages = new List<string>();
         protected readonly List<string> Popups = new List<string>();
 
+        /// <summary>What the user does in a popup, given its key and state: its dialog result. OK unless a test says otherwise.</summary>
+        protected Func<string, object, bool?> InPopup = (key, state) => true;
+
         protected TestServer()
         {
             // The Mediator holds its colleagues weakly: collecting drops the view models of earlier
@@ -25,7 +28,7 @@ namespace Infusion.Tests
             GC.WaitForPendingFinalizers();
             ViewModelLocator.LocatorBootstrapper.ApplyComposer(new InfWPFRuntimeComposer());
             InfViewModelBase._messageBoxService = new RecordingMessageBox(Messages);
-            InfViewModelBase._uiVisualizerService = new RecordingVisualizer(Popups);
+            InfViewModelBase._uiVisualizerService = new RecordingVisualizer(this);
         }
 
         protected InProcessServer Server
@@ -62,19 +65,19 @@ namespace Infusion.Tests
 
         private class RecordingVisualizer : IUIVisualizerService
         {
-            private readonly List<string> popups;
+            private readonly TestServer test;
 
-            public RecordingVisualizer(List<string> popups)
+            public RecordingVisualizer(TestServer test)
             {
-                this.popups = popups;
+                this.test = test;
             }
 
-            public void Register(string key, System.Type winType) { }
+            public void Register(string key, Type winType) { }
 
             public bool? ShowDialog(string key, object state)
             {
-                popups.Add(key);
-                return true;
+                test.Popups.Add(key);
+                return test.InPopup(key, state);
             }
         }
     }

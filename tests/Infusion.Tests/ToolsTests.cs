@@ -19,7 +19,11 @@ namespace Infusion.Tests
 
         public ToolsTests()
         {
-            InfViewModelBase._uiVisualizerService = new StateVisualizer(Popups, popupStates);
+            InPopup = (key, state) =>
+            {
+                popupStates.Add(state);
+                return true;
+            };
         }
 
         private static string Text(MemoryStream stream)
@@ -183,27 +187,6 @@ namespace Infusion.Tests
             number.SaveCommand.Execute(null);
             Assert.Single(Messages);
             Assert.Equal(306, Server.GetNextAuditNumber(AuditNumType.Quote));
-        }
-
-        private class StateVisualizer : IUIVisualizerService
-        {
-            private readonly List<string> popups;
-            private readonly List<object> states;
-
-            public StateVisualizer(List<string> popups, List<object> states)
-            {
-                this.popups = popups;
-                this.states = states;
-            }
-
-            public void Register(string key, Type winType) { }
-
-            public bool? ShowDialog(string key, object state)
-            {
-                popups.Add(key);
-                states.Add(state);
-                return true;
-            }
         }
     }
 }

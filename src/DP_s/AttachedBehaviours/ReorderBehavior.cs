@@ -36,7 +36,7 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
     /// takes the target's place in the grid's ItemsSource (a list) and, when
     /// it is an IDOSequence, a Sequence between its new neighbours' (SequenceOrder.MoveTo); then
     /// Reordering is raised on the grid, so that the view tells its view model, which renumbers
-    /// and stores the order. BeginningDrag (cancelable) and DragStarted are raised as a drag begins.
+    /// and stores the order.
     /// </summary>
     public static class ReorderBehavior
     {
@@ -51,10 +51,6 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
             DependencyProperty.RegisterAttached("Pressed", typeof(Tuple<object, Point>), typeof(ReorderBehavior), new PropertyMetadata(null));
 
         private static readonly string DataFormat = typeof(ReorderBehavior).FullName;
-
-        public static event EventHandler<BeginningDragEventArgs> BeginningDrag;
-
-        public static event EventHandler<DragStartedEventArgs> DragStarted;
 
         public static void SetIsEnabled(DependencyObject obj, bool value)
         {
@@ -112,22 +108,6 @@ namespace Infusion.SyneLin.DP_s.AttachedBehaviours
 
             grid.ClearValue(PressedProperty);
             var draggedItems = new List<object> { pressed.Item1 };
-            var beginning = new BeginningDragEventArgs(grid, draggedItems);
-            if (BeginningDrag != null)
-            {
-                BeginningDrag(grid, beginning);
-            }
-
-            if (beginning.Cancel)
-            {
-                return;
-            }
-
-            if (DragStarted != null)
-            {
-                DragStarted(grid, new DragStartedEventArgs(grid, draggedItems));
-            }
-
             DragDrop.DoDragDrop(grid, new DataObject(DataFormat, Tuple.Create(grid, draggedItems)), DragDropEffects.Move);
         }
 
