@@ -28,7 +28,6 @@ namespace Telerik.Windows.Controls.GridView
     public abstract partial class GridViewDataControl : DataGrid
     {
         private static readonly ControlTemplate GridTemplate = CreateTemplate();
-        private readonly HashSet<GroupDescriptor> refusedGroups = new HashSet<GroupDescriptor>();
         private bool dataLoadedPending;
 
         static GridViewDataControl()
@@ -258,7 +257,7 @@ namespace Telerik.Windows.Controls.GridView
 
             string member = column.MemberPath;
             MenuItem group = new MenuItem { Header = "Group by this column", IsEnabled = member != null && GroupDescriptors.All(g => g.Member != member) };
-            group.Click += (s, a) => GroupDescriptors.Add(new GroupDescriptor { Member = member });
+            group.Click += (s, a) => Group(new GroupDescriptor { Member = member });
             MenuItem clear = new MenuItem { Header = "Clear grouping", IsEnabled = GroupDescriptors.Count > 0 };
             clear.Click += (s, a) =>
             {
@@ -339,10 +338,19 @@ namespace Telerik.Windows.Controls.GridView
             return new ControlTemplate(typeof(GridViewDataControl)) { VisualTree = border };
         }
 
-        /// <summary>A descriptor whose Place a handler cancelled stays out of the rows' grouping while it is kept.</summary>
+        /// <summary>Groups by the descriptor, as the group panel does, unless a Grouping handler cancels its Place.</summary>
+        private void Group(GroupDescriptor descriptor)
+        {
+            GridViewGroupingEventArgs args = new GridViewGroupingEventArgs { Source = this, Action = GroupingEventAction.Place, GroupDescriptor = descriptor };
+            Grouping?.Invoke(this, args);
+            if (!args.Cancel)
+            {
+                GroupDescriptors.Add(descriptor);
+            }
+        }
+
         private void OnGroupDescriptorsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            refusedGroups.IntersectWith(GroupDescriptors);
             foreach (GroupDescriptor descriptor in e.OldItems ?? new GroupDescriptor[0])
             {
                 Grouping?.Invoke(this, new GridViewGroupingEventArgs { Source = this, Action = GroupingEventAction.Remove, GroupDescriptor = descriptor });
@@ -351,20 +359,7 @@ namespace Telerik.Windows.Controls.GridView
             Items.GroupDescriptions.Clear();
             foreach (GroupDescriptor descriptor in GroupDescriptors)
             {
-                if (e.NewItems != null && e.NewItems.Contains(descriptor))
-                {
-                    GridViewGroupingEventArgs args = new GridViewGroupingEventArgs { Source = this, Action = GroupingEventAction.Place, GroupDescriptor = descriptor };
-                    Grouping?.Invoke(this, args);
-                    if (args.Cancel)
-                    {
-                        refusedGroups.Add(descriptor);
-                    }
-                }
-
-                if (!refusedGroups.Contains(descriptor))
-                {
-                    Items.GroupDescriptions.Add(new PropertyGroupDescription(descriptor.Member));
-                }
+                Items.GroupDescriptions.Add(new PropertyGroupDescription(descriptor.Member));
             }
         }
 
