@@ -37,11 +37,6 @@ namespace Infusion.ViewModels.FixedAssetModule
             return item.ParentID;
         }
 
-        protected override void SetParentId(DOFixedAssetLocation item, int parentID)
-        {
-            item.ParentID = parentID;
-        }
-
         protected override DOFixedAssetLocation ParentOf(DOFixedAssetLocation item)
         {
             return item.ParentLocation;

@@ -45,19 +45,11 @@ namespace Infusion.ViewModels.FixedAssetModule
 
         protected abstract int ParentIdOf(T item);
 
-        protected abstract void SetParentId(T item, int parentID);
-
         protected abstract T ParentOf(T item);
 
         protected abstract void SetParent(T item, T parent);
 
         protected abstract IList<T> ChildrenOf(T item);
-
-        /// <summary>Why the item may not go under the parent (0: top level); null when it may.</summary>
-        protected virtual string Refusal(T item, int parentID)
-        {
-            return null;
-        }
 
         /// <summary>Builds the tree from the server's rows, then asks the view to expand it.</summary>
         protected void Load()
@@ -77,8 +69,7 @@ namespace Infusion.ViewModels.FixedAssetModule
 
         /// <summary>
         /// Moves the item under the parent its ParentID names, among its new siblings by Sequence
-        /// (after those of an equal one), and saves its new parent. Where Refusal says no, the move
-        /// is refused with a message and its ParentID is put back.
+        /// (after those of an equal one), and saves its new parent.
         /// </summary>
         protected void Reorder(IDOSequence moved)
         {
@@ -91,14 +82,6 @@ namespace Infusion.ViewModels.FixedAssetModule
 
             T oldParent = ParentOf(item);
             T newParent = Find(TopLevel, ParentIdOf(item));
-            string refusal = Refusal(item, ParentIdOf(item));
-            if (refusal != null)
-            {
-                _messageBoxService.ShowInformation(refusal);
-                SetParentId(item, oldParent == null ? 0 : IdOf(oldParent));
-                return;
-            }
-
             Siblings(oldParent).Remove(item);
             IList<T> siblings = Siblings(newParent);
             int index = 0;

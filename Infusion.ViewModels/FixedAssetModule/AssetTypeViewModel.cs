@@ -10,9 +10,6 @@ namespace Infusion.ViewModels.FixedAssetModule
     [ExportViewModel("AssetTypeViewModel")]
     public class AssetTypeViewModel : AssetTreeViewModel<DOFixedAssetType>
     {
-        /// <summary>The view's own message for a top-level type without all its GL accounts.</summary>
-        private const string TopLevelMessage = "An Asset Type must have all Account GL Codes completed to be a top level Asset Type.";
-
         public AssetTypeViewModel()
             : base("FixedAsset.AssetTypesExpand")
         {
@@ -40,11 +37,6 @@ namespace Infusion.ViewModels.FixedAssetModule
             return item.ParentID;
         }
 
-        protected override void SetParentId(DOFixedAssetType item, int parentID)
-        {
-            item.ParentID = parentID;
-        }
-
         protected override DOFixedAssetType ParentOf(DOFixedAssetType item)
         {
             return item.ParentType;
@@ -58,13 +50,6 @@ namespace Infusion.ViewModels.FixedAssetModule
         protected override IList<DOFixedAssetType> ChildrenOf(DOFixedAssetType item)
         {
             return item.Children;
-        }
-
-        /// <summary>A top-level type needs its asset, accumulated and expense depreciation accounts.</summary>
-        protected override string Refusal(DOFixedAssetType item, int parentID)
-        {
-            bool complete = !string.IsNullOrWhiteSpace(item.AssetGLID) && !string.IsNullOrWhiteSpace(item.AccumDepGLID) && !string.IsNullOrWhiteSpace(item.ExpenseDepGLID);
-            return parentID == 0 && !complete ? TopLevelMessage : null;
         }
 
         [MediatorMessageSink("FixedAsset.ReorderAssetTypes")]

@@ -67,23 +67,26 @@ namespace Infusion.Tests
         }
 
         [Fact]
-        public void ATopLevelAssetTypeNeedsItsThreeGLCodes()
+        public void ATypeDroppedInsideItsOwnChildSwapsWithIt()
         {
             var types = Create<AssetTypeViewModel>("AssetTypeViewModel");
+            HashSet<DOFixedAssetType> expanded = WithChildren(types.TopLevel, x => x.Children);
             DOFixedAssetType vehicles = types.TopLevel.Single(x => x.Description == "Motor vehicles");
             DOFixedAssetType cars = vehicles.Children.Single(x => x.Description == "Cars");
-            DOFixedAssetType trucks = vehicles.Children.Single(x => x.Description == "Trucks");
 
-            cars.ParentID = 0;
+            // As the view drops Motor vehicles inside Cars: Cars takes its place, then it goes under Cars.
+            cars.ParentID = vehicles.ParentID;
+            cars.Sequence = vehicles.Sequence;
             Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", cars);
-            trucks.ParentID = 0;
-            trucks.Sequence = 100;
-            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", trucks);
+            vehicles.ParentID = cars.FixedAssetTypeID;
+            vehicles.Sequence = cars.Sequence;
+            Mediator.Instance.NotifyColleagues<IDOSequence>("FixedAsset.ReorderAssetTypes", vehicles);
+            Mediator.Instance.NotifyColleagues("FixedAsset.ResequenceAssetTypes", Renumber(types.TopLevel, x => x.Children, expanded));
 
-            Assert.Equal("An Asset Type must have all Account GL Codes completed to be a top level Asset Type.", Messages.Single());
-            Assert.Equal(vehicles.FixedAssetTypeID, cars.ParentID);
-            Assert.Equal(new[] { cars }, vehicles.Children);
-            Assert.Same(trucks, types.TopLevel.Last());
+            var saved = Create<AssetTypeViewModel>("AssetTypeViewModel");
+            DOFixedAssetType top = saved.TopLevel.Single(x => x.Description == "Cars");
+            Assert.Equal(new[] { "Motor vehicles" }, top.Children.Select(x => x.Description));
+            Assert.Equal(new[] { "Trucks" }, top.Children.Single().Children.Select(x => x.Description));
         }
 
         [Fact]
