@@ -35,7 +35,7 @@ namespace Infusion.SyneLin
 
 		void grid1_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
-			RadGridView gd = e.Source as RadGridView;
+			RadGridView gd = sender as RadGridView;
 			UIElement item = gd.InputHitTest(e.GetPosition(gd)) as UIElement;
 			RadComboBox cb = TreeHelper.TryFindParent<RadComboBox>(item);
 			// A single click on a cell that holds a combo box opens its drop-down straight away.
@@ -226,9 +226,9 @@ namespace Infusion.SyneLin
 								}
 							}
 
-							// Focus moves into the child grid only when the selected item is the
-							// requested row. Editing starts on the first split at column 1.
-							if (grid1.SelectedItem == grid1.Items[currentRowIndex])
+							// Focus moves into the child grid of the requested row only, when it is the
+							// selected item. Editing starts on the first split at column 1.
+							if (row.DataContext == grid1.SelectedItem && grid1.SelectedItem == grid1.Items[currentRowIndex])
 							{
 								RadGridView rg = row.ChildrenOfType<RadGridView>().FirstOrDefault();
 								if (rg != null)
@@ -296,7 +296,7 @@ namespace Infusion.SyneLin
 					int dataRow = (sender as RadGridView).Items.Count;
 					object selectedItem = (sender as RadGridView).Items[dataRow - 1];
 					Telerik.Windows.Controls.GridViewColumn c = (sender as RadGridView).Columns[0];
-					GridViewCellInfo cellInfo = new GridViewCellInfo(selectedItem, c, grid1);
+					GridViewCellInfo cellInfo = new GridViewCellInfo(selectedItem, c, sender as RadGridView);
 					(sender as RadGridView).CurrentCellInfo = cellInfo;
 					(sender as RadGridView).BeginEdit();
 				}
@@ -446,7 +446,6 @@ namespace Infusion.SyneLin
 					e.Row.Background = null;
 				}
 			}
-			e.IsValid = true;
 		}
 
 		#endregion Button Events

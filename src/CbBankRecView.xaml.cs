@@ -69,7 +69,7 @@ namespace Infusion.SyneLin
         {
             // A click inside a combo box in the grid opens its drop-down, so one click is enough.
             // Exceptions from opening it are ignored.
-            var grdic = e.Source as RadGridView;
+            var grdic = sender as RadGridView;
             UIElement dep = grdic.InputHitTest(e.GetPosition(grdic)) as UIElement;
             RadComboBox combo = TreeHelper.TryFindParent<RadComboBox>(dep);
            
@@ -289,7 +289,7 @@ namespace Infusion.SyneLin
                 var itemsCount = (sender as RadGridView).Items.Count;
                 object item = (sender as RadGridView).Items[itemsCount - 1];
                 Telerik.Windows.Controls.GridViewColumn col = (sender as RadGridView).Columns[0];
-                var info = new GridViewCellInfo(item, col, this.grid1);
+                var info = new GridViewCellInfo(item, col, sender as RadGridView);
                 (sender as RadGridView).CurrentCellInfo = info;
                 (sender as RadGridView).BeginEdit();
             }
@@ -448,10 +448,6 @@ namespace Infusion.SyneLin
             {
                 e.Row.Background = null;
             }
-
-            // Whatever the checks above found, the row is allowed to commit. Failures only add
-            // validation results and select the row.
-            e.IsValid = true;
         }
 
         private void gridChildren_RowLoaded(object sender, RowLoadedEventArgs e)
@@ -561,7 +557,7 @@ namespace Infusion.SyneLin
                             }
                         }
 
-                        if (this.grid1.SelectedItem == this.grid1.Items[currentRowIndex])
+                        if (row.DataContext == this.grid1.SelectedItem && this.grid1.SelectedItem == this.grid1.Items[currentRowIndex])
                         {
                             var childGrid = row.ChildrenOfType<RadGridView>().FirstOrDefault();
                             if (childGrid != null)

@@ -45,7 +45,7 @@ namespace Infusion.SyneLin
         /// </summary>
         void grid1_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            var grid = e.Source as RadGridView;
+            var grid = sender as RadGridView;
             UIElement clickedElement = grid.InputHitTest(e.GetPosition(grid))as UIElement;
             RadComboBox ancestor = TreeHelper.TryFindParent<RadComboBox>(clickedElement);
             if (ancestor != null)
@@ -253,8 +253,8 @@ namespace Infusion.SyneLin
                             }
 
                             // Once the chosen parent is selected, editing starts on the first
-                            // child line in column 1 of its nested grid.
-                            if (grid1.SelectedItem == grid1.Items[currentRowIndex])
+                            // child line in column 1 of its own nested grid.
+                            if (row.DataContext == grid1.SelectedItem && grid1.SelectedItem == grid1.Items[currentRowIndex])
                             {
                                 var gridChildren = row.ChildrenOfType<RadGridView>().FirstOrDefault();
 
@@ -341,7 +341,7 @@ namespace Infusion.SyneLin
                 var lastindex = (sender as RadGridView).Items.Count;
                 object item = (sender as RadGridView).Items[lastindex - 1];
                 GridViewColumn column = (sender as RadGridView).Columns[0];
-                GridViewCellInfo gridViewCellInfo = new GridViewCellInfo(item, column, grid1);
+                GridViewCellInfo gridViewCellInfo = new GridViewCellInfo(item, column, sender as RadGridView);
                 (sender as RadGridView).CurrentCellInfo = gridViewCellInfo;
                 (sender as RadGridView).BeginEdit();
             }
@@ -498,12 +498,6 @@ namespace Infusion.SyneLin
             {
                 e.Row.Background = null;
             }
-
-            // The row is always accepted here. A failing check only selects the row and leaves its
-            // results in ValidationResults.
-            e.IsValid = true;
-            
-            
         }
 
 
