@@ -61,24 +61,24 @@ namespace Infusion.SyneLin
                 case Key.F7: //Misc Charge       
                         // The checks are independent, but one column has one name, so at most one
                         // command runs.
-                        if (string.Compare(gridView.CurrentCell.Column.UniqueName, "Code", true) == 0)
+                        if (string.Compare(gridView.CurrentCell?.Column.UniqueName, "Code", true) == 0)
                             vm.MiscCommand.Execute(true);
-                        if (string.Compare(gridView.CurrentCell.Column.UniqueName, "Rate", true) == 0)
+                        if (string.Compare(gridView.CurrentCell?.Column.UniqueName, "Rate", true) == 0)
                             vm.AdjustCostCommand.Execute(true);
                         break;
 
                 // Only the Code column responds here. Unlike the quote screen, the Rate column has
                 // no F8 action.
                 case Key.F8: //gl account lookup
-                        if (string.Compare(gridView.CurrentCell.Column.UniqueName, "Code", true) == 0)
+                        if (string.Compare(gridView.CurrentCell?.Column.UniqueName, "Code", true) == 0)
                             vm.GLLookupCommand.Execute(true);
                         break;
 
                 case Key.F9:
-                        if (string.Compare(gridView.CurrentCell.Column.UniqueName, "Code", true) == 0)
+                        if (string.Compare(gridView.CurrentCell?.Column.UniqueName, "Code", true) == 0)
                             vm.ProductCodeLookupCommand.Execute(true);
 
-                        if (string.Compare(gridView.CurrentCell.Column.UniqueName, "Quantity", true) == 0)
+                        if (string.Compare(gridView.CurrentCell?.Column.UniqueName, "Quantity", true) == 0)
                             vm.QuantityBuildupCommand.Execute(true);
                         break;
 

@@ -40,7 +40,7 @@ namespace Infusion.SyneLin
         private void grid1_CellEditEnded(object sender, GridViewCellEditEndedEventArgs e)
         {
             GetVM();
-            // Quantity and Rate edits take the same path. Rate is reset from Cost, then the line
+            // A Quantity edit resets Rate from Cost; a Rate edit keeps the rate entered. The line
             // is recalculated before the tax totals so they use the updated line.
             if (e.Cell.Column.UniqueName == "Quantity")
             {
@@ -51,7 +51,6 @@ namespace Infusion.SyneLin
 
             if (e.Cell.Column.UniqueName == "Rate")
             {
-                vm.SelectedTransactionLine.Rate = vm.SelectedTransactionLine.Cost;
                 vm.SelectedTransactionLine.Recalculate();
                 vm.CalculateTaxTotals();
             }

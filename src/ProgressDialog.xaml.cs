@@ -83,11 +83,6 @@ namespace Infusion.SyneLin
             IsCancellingEnabled = false;
             this.Loaded += ProgressDialog_Loaded;
 
-            progressTimer = new DispatcherTimer(DispatcherPriority.SystemIdle, Dispatcher);
-            // Removing before adding keeps exactly one Tick subscription.
-            progressTimer.Tick -= OnProgressTimer_Tick;
-            progressTimer.Tick += OnProgressTimer_Tick;
-
             this.ShowInTaskbar = false;
         }
 
@@ -106,6 +101,11 @@ namespace Infusion.SyneLin
             this.workDelegate = workDelegate;
             this.InitializeComponent();
             this.CancelButton.Click += CancelButton_Click;
+
+            progressTimer = new DispatcherTimer(DispatcherPriority.SystemIdle, Dispatcher);
+            // Removing before adding keeps exactly one Tick subscription.
+            progressTimer.Tick -= OnProgressTimer_Tick;
+            progressTimer.Tick += OnProgressTimer_Tick;
             if (workDelegate != null)
             {
                 if (startInBackground)
@@ -170,14 +170,14 @@ namespace Infusion.SyneLin
                     }
                 };
                 _bgWorker.RunWorkerAsync();
-                _bgWorker.RunWorkerCompleted += (s, args) =>
+                _bgWorker.RunWorkerCompleted += async (s, args) =>
                 {
                     sw.Stop();
                     // Keeps the dialog up for at least MinDisplayTime: with 1 s set and 0.3 s
-                    // elapsed, it sleeps 0.7 s before closing.
+                    // elapsed, it waits 0.7 s before closing, while the dialog goes on rendering.
                     if (sw.Elapsed < MinDisplayTime)
                     {
-                        Thread.Sleep(MinDisplayTime.Subtract(sw.Elapsed));
+                        await System.Threading.Tasks.Task.Delay(MinDisplayTime.Subtract(sw.Elapsed));
                     }
                     Finish();
                     if (args.Result is Exception && args.Error == null)

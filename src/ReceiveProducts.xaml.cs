@@ -35,8 +35,8 @@ namespace Infusion.SyneLin
         void grid1_CellEditEnded(object sender, GridViewCellEditEndedEventArgs e)
         {
             GetVM();
-            // On this screen Rate is always reset to Cost before recalculating, even when the user
-            // edited Rate, so an entered rate does not survive.
+            // A Quantity edit resets Rate to Cost before recalculating; a Rate edit keeps the rate
+            // entered.
             if (e.Cell.Column.UniqueName == "Quantity")
             {
                 vm.SelectedTransactionLine.Rate = vm.SelectedTransactionLine.Cost;
@@ -48,7 +48,6 @@ namespace Infusion.SyneLin
             
             if (e.Cell.Column.UniqueName == "Rate")
             {
-                vm.SelectedTransactionLine.Rate = vm.SelectedTransactionLine.Cost;
                 vm.SelectedTransactionLine.Recalculate();
                 vm.CalculateTaxTotals();
                 return;

@@ -288,7 +288,7 @@ namespace Infusion.SyneLin
                                 if (container.Child is Image)
                                 {
                                     AdornerLayer layer = AdornerLayer.GetAdornerLayer(container.Child);
-                                    if (layer != null)
+                                    if (layer != null && layer.GetAdorners(container.Child) == null)
                                     {
                                         layer.Add(new ResizingAdorner(container.Child));
                                     }
@@ -328,18 +328,11 @@ namespace Infusion.SyneLin
             {
                 return string.Empty;
             }
-            try
+            using (var s = new StringWriter())
             {
-                using (var s = new StringWriter())
-                {
-                    XamlWriter.Save(doc, s);
-                    return s.ToString();
-                }
+                XamlWriter.Save(doc, s);
+                return s.ToString();
             }
-            catch (Exception)
-            {
-            }
-            return string.Empty;
         }
 
         private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
