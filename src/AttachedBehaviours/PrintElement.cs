@@ -1,5 +1,6 @@
 namespace Infusion.SyneLin.AttachedBehaviours
 {
+    using System.Linq;
     using System.Windows;
     using System.Windows.Input;
     using Infusion.SyneLin.Helpers;
@@ -48,8 +49,7 @@ namespace Infusion.SyneLin.AttachedBehaviours
         /// <param name="e">The <see cref="System.Windows.DependencyPropertyChangedEventArgs" /> instance containing the event data.</param>
         private static void OnIsEnabledPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
-            // Acts only on a change to true, adding a command binding and a Ctrl+P key binding to
-            // this element.
+            // A change to true adds a command binding and a Ctrl+P key binding to this element.
             if ((bool)e.NewValue)
             {
                 FrameworkElement element = dependencyObject as FrameworkElement;
@@ -60,6 +60,15 @@ namespace Infusion.SyneLin.AttachedBehaviours
                 InputBinding binding = new InputBinding(PrintScreenCommand, gesture);
                 // Ctrl+P reaches this binding only while keyboard focus is within the element.
                 element.InputBindings.Add(binding);
+            }
+            else
+            {
+                // A change to false takes off the bindings that the change to true added.
+                FrameworkElement element = dependencyObject as FrameworkElement;
+                foreach (CommandBinding commandBinding in element.CommandBindings.OfType<CommandBinding>().Where(x => x.Command == PrintScreenCommand).ToList())
+                    element.CommandBindings.Remove(commandBinding);
+                foreach (InputBinding inputBinding in element.InputBindings.OfType<InputBinding>().Where(x => x.Command == PrintScreenCommand).ToList())
+                    element.InputBindings.Remove(inputBinding);
             }
         }
     }

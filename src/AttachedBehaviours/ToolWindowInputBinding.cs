@@ -1,5 +1,6 @@
 namespace Infusion.SyneLin.AttachedBehaviours
 {
+    using System.Linq;
     using System.Windows;
     using System.Windows.Input;
     using Telerik.Windows.Controls;
@@ -47,8 +48,7 @@ namespace Infusion.SyneLin.AttachedBehaviours
         /// <param name="e">The <see cref="System.Windows.DependencyPropertyChangedEventArgs" /> instance containing the event data.</param>
         private static void OnIsEnabledPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
-            // Only a change to true does anything. Each such change adds a command binding and an
-            // Escape key binding to the element.
+            // Each change to true adds a command binding and an Escape key binding to the element.
             if ((bool)e.NewValue)
             {
                 FrameworkElement element = dependencyObject as FrameworkElement;
@@ -59,6 +59,15 @@ namespace Infusion.SyneLin.AttachedBehaviours
                 InputBinding binding = new InputBinding(CloseToolWindowCommand, gesture);
                 // The gesture fires only while keyboard focus is within the element.
                 element.InputBindings.Add(binding);
+            }
+            else
+            {
+                // A change to false takes off the bindings that the change to true added.
+                FrameworkElement element = dependencyObject as FrameworkElement;
+                foreach (CommandBinding commandBinding in element.CommandBindings.OfType<CommandBinding>().Where(x => x.Command == CloseToolWindowCommand).ToList())
+                    element.CommandBindings.Remove(commandBinding);
+                foreach (InputBinding inputBinding in element.InputBindings.OfType<InputBinding>().Where(x => x.Command == CloseToolWindowCommand).ToList())
+                    element.InputBindings.Remove(inputBinding);
             }
         }
     }

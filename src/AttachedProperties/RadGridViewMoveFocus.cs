@@ -134,11 +134,27 @@ namespace Infusion.SyneLin.AttachedProperties
             if (ue == null) return;
             ue.Unloaded -= new RoutedEventHandler(ue_Unloaded);
             ue.PreviewKeyDown -= new KeyEventHandler(ue_PreviewKeyDown);
+            // Loaded again, as on a switch back to its tab, the element gets its handlers back.
+            ue.Loaded += new RoutedEventHandler(ue_Loaded);
+        }
+
+        private static void ue_Loaded(object sender, RoutedEventArgs e)
+        {
+            FrameworkElement ue = (FrameworkElement)sender;
+            ue.Loaded -= new RoutedEventHandler(ue_Loaded);
+            if (GetIsEnabled(ue))
+            {
+                ue.Unloaded -= new RoutedEventHandler(ue_Unloaded);
+                ue.Unloaded += new RoutedEventHandler(ue_Unloaded);
+                ue.PreviewKeyDown -= new KeyEventHandler(ue_PreviewKeyDown);
+                ue.PreviewKeyDown += new KeyEventHandler(ue_PreviewKeyDown);
+            }
         }
 
 
         /// <summary>
-        /// Enabling hooks both PreviewKeyDown and Unloaded; disabling removes only the key handler.
+        /// Enabling hooks both PreviewKeyDown and Unloaded, and Unloaded hooks them again on the next
+        /// Loaded; disabling removes only the key handler.
         /// </summary>
         private static void IsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {

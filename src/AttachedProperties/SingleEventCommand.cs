@@ -131,13 +131,21 @@ namespace Infusion.SyneLin.AttachedProperties
         {
             // we need the name of the event specified in the new value
             var eventName = (string)e.NewValue;
+            // The handler hooked for the previous name comes off that event first.
+            var hooked = d == null ? null : d.GetValue(HookedHandlerProperty) as Delegate;
+            if (hooked != null)
+            {
+                d.GetType().GetEvent((string)e.OldValue, BindingFlags.Instance | BindingFlags.Public).RemoveEventHandler(d, hooked);
+                d.ClearValue(HookedHandlerProperty);
+            }
             // An empty name, including the default, hooks nothing.
             if (d == null || string.IsNullOrEmpty(eventName))
             {
                 return;
             }
             // Each name change creates a new hooker; the event name is looked up by reflection on
-            // the element's runtime type.
+            // the element's runtime type. Its handler is kept, so that a later name change can take
+            // it off.
             var eventHooker = new EventHooker { ObjectWithAttachedCommand = d };
             // get a ref to the info about the event
             var eventInfo = d.GetType().GetEvent(eventName, BindingFlags.Instance | BindingFlags.Public);
@@ -146,12 +154,19 @@ namespace Infusion.SyneLin.AttachedProperties
             if (eventInfo != null)
             {
                 // hook up a new EventHandler
-                eventInfo.RemoveEventHandler(d, eventHooker.GetNewEventHandlerToRunCommand(eventInfo));
                 // The handler is a fresh delegate bound to this hooker, built for the event's own
                 // handler type.
-                eventInfo.AddEventHandler(d, eventHooker.GetNewEventHandlerToRunCommand(eventInfo));
+                Delegate handler = eventHooker.GetNewEventHandlerToRunCommand(eventInfo);
+                eventInfo.AddEventHandler(d, handler);
+                d.SetValue(HookedHandlerProperty, handler);
             }
         }
+
+        /// <summary>
+        /// The handler hooked on the element for its RoutedEventName.
+        /// </summary>
+        private static readonly DependencyProperty HookedHandlerProperty =
+            DependencyProperty.RegisterAttached("HookedHandler", typeof(Delegate), typeof(SingleEventCommand));
 
         #endregion
 

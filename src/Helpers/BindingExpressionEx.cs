@@ -36,8 +36,8 @@ namespace Infusion.SyneLin.Helpers
                 if (value == null)
                     break;
             }
-            // A null result cast to a value-type T throws instead of returning default(T).
-            return (T)value;
+            // A null result gives default(T), as for a null DataItem.
+            return value == null ? default(T) : (T)value;
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Infusion.SyneLin.Helpers
         /// keeps the selection InsertItem restored. It is reset to true after every state change.
         /// </summary>
         private bool userUnpin = true;
-        private Thickness userControlMargin;
+        private static Thickness userControlMargin;
         private Size maxWindowSize = new Size(920, 700);
 
         /// <summary>
@@ -278,8 +278,8 @@ namespace Infusion.SyneLin.Helpers
 
                 if (uc != null)
                 {
-                    // A margin of 0 means the resources have not been read yet. The field is
-                    // static, so every group shares it.
+                    // A margin of 0 means the resources have not been read yet. Both fields are
+                    // static, so every group shares them.
                     if (margin == 0)
                     {
                         margin = (double)uc.FindResource("userControlMarginValue");
@@ -542,7 +542,10 @@ namespace Infusion.SyneLin.Helpers
 
             Group.SelectionChanged -= new RadSelectionChangedEventHandler(Group_SelectionChanged);
 
-            Group.Items.Insert(Group.Items.Count, pane);
+            // A docked pane takes the view model's place in the source, capped at the group's end
+            // since floating panes are not in the group. A pane that floats at once goes last, so
+            // savedPosition still holds the tab that was selected.
+            Group.Items.Insert(isFloat ? Group.Items.Count : Math.Min(index, Group.Items.Count), pane);
 
 
             if (isFloat == true)
@@ -750,7 +753,7 @@ namespace Infusion.SyneLin.Helpers
 
         /// <summary>
         /// The extension is created the first time a source is set. The collection view comes from
-        /// that first source only. Every item must be a ViewModelBase.
+        /// the source set last. Every item must be a ViewModelBase.
         /// </summary>
         private static void OnItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -772,10 +775,6 @@ namespace Infusion.SyneLin.Helpers
                     };
 
                     SetPaneGroupExtension(group, ext);
-                    ext.cvWorkspaces = CollectionViewSource.GetDefaultView(collectionChangedNew);
-                    ext.cvWorkspaces.CurrentChanged -= new EventHandler(ext.cvWorkspaces_CurrentChanged);
-                    ext.cvWorkspaces.CurrentChanged += new EventHandler(ext.cvWorkspaces_CurrentChanged);
-
                 }
 
                 // Panes of the old source are removed and its change handler detached before the
@@ -794,6 +793,13 @@ namespace Infusion.SyneLin.Helpers
 
                 if (newValue != null)
                 {
+                    // The collection view is the current source's, so a replaced source is
+                    // followed too.
+                    if (ext.cvWorkspaces != null)
+                        ext.cvWorkspaces.CurrentChanged -= new EventHandler(ext.cvWorkspaces_CurrentChanged);
+                    ext.cvWorkspaces = CollectionViewSource.GetDefaultView(collectionChangedNew);
+                    ext.cvWorkspaces.CurrentChanged -= new EventHandler(ext.cvWorkspaces_CurrentChanged);
+                    ext.cvWorkspaces.CurrentChanged += new EventHandler(ext.cvWorkspaces_CurrentChanged);
 
                     foreach (var item in newValue)
                     {
